@@ -1,0 +1,15 @@
+using UnityEngine;
+using SA.Android.App;
+
+
+/// <summary>
+/// The first five members hold 0 to 4, the same as IOSDialogResult; CLOSED (5) exists only here.
+/// </summary>
+public enum AndroidDialogResult {
+	YES,
+	NO,
+	RATED,
+	REMIND,
+	DECLINED,
+	CLOSED
+}

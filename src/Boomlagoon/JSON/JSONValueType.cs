@@ -1,0 +1,14 @@
+namespace Boomlagoon.JSON {
+
+	/// <summary>
+	/// String is 0, so a default-valued JSONValueType reads as String, not Null.
+	/// </summary>
+	public enum JSONValueType {
+		String,
+		Number,
+		Object,
+		Array,
+		Boolean,
+		Null
+	}
+}

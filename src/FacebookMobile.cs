@@ -1,0 +1,27 @@
+using UnityEngine;
+
+using Facebook;
+using JSONObject = Facebook.MiniJSON.JSONObject;
+
+
+public enum FBAppRequestState {
+	Pending,
+	Deleted
+}
+
+public enum FBAppRequestActionType {
+	Send,
+	AskFor,
+	Turn,
+	Undefined
+}
+
+/// <summary>
+/// Member names are lower case, so their ToString() text is lower case too.
+/// </summary>
+public enum FacebookProfileImageSize {
+	large,
+	normal,
+	small,
+	square
+}

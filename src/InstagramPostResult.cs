@@ -1,0 +1,15 @@
+using Facebook.MiniJSON;
+using SA.Common.Pattern;
+using UnityEngine;
+
+	/// <summary>
+	/// RESULT_OK is 0, so a default-valued result reads as success.
+	/// </summary>
+	public enum InstagramPostResult
+	{
+		RESULT_OK = 0,
+		NO_APPLICATION_INSTALLED = 1,
+		USER_CANCELLED = 2,
+		SYSTEM_VERSION_ERROR = 3,
+		INTERNAL_EXCEPTION = 4
+	}
