@@ -1,5 +1,4 @@
 using UnityEngine;
-using SA.Android.App;
 
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Facebook;
-using JSONObject = Facebook.MiniJSON.JSONObject;
 
 
 public enum FBAppRequestState {

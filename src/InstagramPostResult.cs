@@ -1,5 +1,3 @@
-using Facebook.MiniJSON;
-using SA.Common.Pattern;
 using UnityEngine;
 
 	/// <summary>

@@ -261,7 +261,7 @@ namespace Alert
 			m_Now.msg = null;
 		}
 
-		public void Generate(eType alertType, string msg, Action<bool, int> callback, int min = 0, int max = 999, int price = 0)
+		public void Generate(eType alertType, string msg, Action<bool, int> callback = null, int min = 0, int max = 999, int price = 0)
 		{
 			// Only one request can wait; a third request made while one is already queued is
 			// dropped without notice.

@@ -93,7 +93,7 @@ namespace Analyze {
 		/// by the string-based events. The rest read game state themselves, and an unlisted type
 		/// sends nothing.
 		/// </summary>
-		public void PostEvent( eEventType type, ushort zenbeZo, string str )
+		public void PostEvent( eEventType type, ushort zenbeZo, string str = null )
 		{
 			Debug.Log( "GoogleAnalytics:イベント送信処理が呼ばれました" );
 			switch( type )

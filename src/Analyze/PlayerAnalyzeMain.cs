@@ -30,7 +30,7 @@ namespace Analyze {
 		}
 
 		/// <summary>
-		/// Maps the stage type and sub stage index to one label. Cave reports the same label for
+		/// Maps the stage type and sub stage index to one label. Tutorial reports the same label for
 		/// any index. Other types report only the listed indices, so an index above 3, or above 2
 		/// for Forest and YokaiTemple, sends nothing.
 		/// </summary>
@@ -38,7 +38,7 @@ namespace Analyze {
 		{
 			ZenbeZo.eStageType stageType = ZenbeZo.ZenbeZoManager.GetStageType( stageID );
 			int nSubIdx = ZenbeZo.ZenbeZoManager.GetSubStageIdx( stageID );
-			if( stageType == ZenbeZo.eStageType.Cave ) {
+			if( stageType == ZenbeZo.eStageType.Tutorial ) {
 				// The letter suffixes do not follow stage order, for example Prairie uses b, g, m
 				// and z2. Each label string becomes its own row in the reports, so editing one
 				// splits its counts.
@@ -174,7 +174,7 @@ namespace Analyze {
 		{
 			ZenbeZo.eStageType stageType = ZenbeZo.ZenbeZoManager.GetStageType( stageID );
 			int nSubIdx = ZenbeZo.ZenbeZoManager.GetSubStageIdx( stageID );
-			if( stageType == ZenbeZo.eStageType.Cave ) {
+			if( stageType == ZenbeZo.eStageType.Tutorial ) {
 				m_Analyzer.TrackingEvent( "1.プロセス", "1-D.ユニット死亡", "1-D-a.洞窟・壱" );
 			} else if( stageType == ZenbeZo.eStageType.Prairie ) {
 				if( nSubIdx == 0 ) {
@@ -279,8 +279,8 @@ namespace Analyze {
 				// A weaponID of 0 is treated as no weapon and skipped.
 				if( weaponID != 0 ) {
 					ZenbeZo.stWeaponData weapon = ZenbeZo.ZenbeZoManager.GetWeaponData( weaponID );
-					// Weapon types other than Stone, Bow and Gun send nothing.
-					if( weapon.type == ZenbeZo.eWeaponType.Stone ) {
+					// Weapon types other than SlingShot, Bow and Gun send nothing.
+					if( weapon.type == ZenbeZo.eWeaponType.SlingShot ) {
 						m_Analyzer.TrackingEvent( "2.データ", "2-A.クリア時武器", "2-A-a.石" );
 					} else if( weapon.type == ZenbeZo.eWeaponType.Bow ) {
 						m_Analyzer.TrackingEvent( "2.データ", "2-A.クリア時武器", "2-A-b.弓" );

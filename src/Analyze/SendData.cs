@@ -1,5 +1,4 @@
 using UnityEngine;
-using DC;
 using Analyze;
 
 namespace Analyze

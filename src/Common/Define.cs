@@ -18,6 +18,7 @@ namespace Common
 			Left		= 2,
 			Right		= 3,
 			Num			= 4,
+			Max			= Num,
 			
 			/// <summary>
 			/// Start and End alias Up and Right so loops can run Start..End inclusive. Num is the

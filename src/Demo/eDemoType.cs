@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZenbeZo;
-using Debuger;
 
 namespace Demo
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GUIResource;
-using DC;
 using Effect;
 
 namespace Demo

@@ -423,7 +423,7 @@ namespace Effect
       m_DrawObj.transform.parent = m_BodyObj.transform;
 
       bool IsStyleStone = false;
-      if( unit.unitType == Unit.eUnitType.Enemy && ZenbeZo.ZenbeZoManager.IsHavingStyle( unit.zenbeZo, ZenbeZo.eStyle.Stone ) ) {
+      if( unit.unitType == Unit.eUnitType.Enemy && ZenbeZo.ZenbeZoManager.IsHavingStyle( unit.zenbeZo, ZenbeZo.STYLE.RESIST_ACID ) ) {
         IsStyleStone = true;
       }
 
@@ -520,7 +520,7 @@ namespace Effect
         // Moonlight makes a sound only for enemies with the BloodType or Vampire style.
         if( unit.unitType == Unit.eUnitType.Enemy ) {
           Unit.EnemyUnit enemy = (Unit.EnemyUnit)unit;
-          if( enemy.IsHavingStyle( ZenbeZo.eStyle.BloodType ) || enemy.IsHavingStyle( ZenbeZo.eStyle.Vampire ) ) {
+          if( enemy.IsHavingStyle( ZenbeZo.STYLE.MOON_POWER ) || enemy.IsHavingStyle( ZenbeZo.STYLE.MOON_CURSE ) ) {
             Lib.Audio.GetClass().PlaySE( "ShiningSE", Lib.Audio.eSEChannel.All, Lib.Audio.stOption.SEDefault( false ) );
           }
         }

@@ -330,7 +330,7 @@ public class BattleManager
                     if(extacyNum > 0)
                     {
                         int atkUpValue = attacker.GetAtkUpValueByExtacy() * extacyNum;
-                        attacker.SetPowerUpEffect(Hunting.Effect.PowerUpEffect.ePWType.Extacy, atkUpValue);
+                        attacker.SetPowerUpEffect(Effect.PowerUpEffect.ePWType.Extacy, atkUpValue);
                         Msg.MsgSender.GetInstance().SendSadistMsg(attacker, atkUpValue);
                     }
                 }
@@ -997,7 +997,7 @@ public class BattleManager
                     if(extacyResult > 0)
                     {
                         atkUpValue = targetHunter.GetAtkUpValueByExtacy() * extacyResult;
-                        targetHunter.SetPowerUpEffect(Hunting.Effect.PowerUpEffect.ePWType.Extacy, atkUpValue);
+                        targetHunter.SetPowerUpEffect(Effect.PowerUpEffect.ePWType.Extacy, atkUpValue);
                     }
                     trapList.Add(targetHunter);
 
@@ -1526,7 +1526,7 @@ public class BattleManager
                             if(extacyResult > 0)
                             {
                                 int atkUpValue = target.GetAtkUpValueByExtacy() * extacyResult;
-                                target.SetPowerUpEffect(Hunting.Effect.PowerUpEffect.ePWType.Extacy, atkUpValue);
+                                target.SetPowerUpEffect(Effect.PowerUpEffect.ePWType.Extacy, atkUpValue);
                                 Msg.MsgSender.GetInstance().SendMasochistMsg(target, atkUpValue);
                             }
                             else if(extacyResult < 0)
@@ -1534,7 +1534,7 @@ public class BattleManager
                                 // extacyResult is negative here, so atkDownValue is negative too,
                                 // and that value goes to the effect and message as is.
                                 int atkDownValue = target.GetAtkUpValueByExtacy() * extacyResult;
-                                target.SetPowerUpEffect(Hunting.Effect.PowerUpEffect.ePWType.ExtacyDown, atkDownValue);
+                                target.SetPowerUpEffect(Effect.PowerUpEffect.ePWType.ExtacyDown, atkDownValue);
                                 Msg.MsgSender.GetInstance().SendMasochistMsg(target, atkDownValue);
                             }
                         }
@@ -3610,7 +3610,7 @@ public class BattleManager
             if(extacyResult > 0)
             {
                 int atkUpValue = btUnit.GetAtkUpValueByExtacy() * extacyResult;
-                btUnit.SetPowerUpEffect(Hunting.Effect.PowerUpEffect.ePWType.Extacy, atkUpValue);
+                btUnit.SetPowerUpEffect(Effect.PowerUpEffect.ePWType.Extacy, atkUpValue);
             }
         }
         else if(trapData.zenbeZo == ZenbeZo.ZenbeZoManager.GetTrapID(ZenbeZo.eTrap.Explosion))

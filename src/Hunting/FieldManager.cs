@@ -11,6 +11,7 @@ namespace Hunting {
     public const int HUNTER_MAX = 4; // 猟師の最大数
     public const int ENEMY_MAX = 4; // 獲物の最大数
     public const int TRAP_MAX = 8; // 罠の最大数
+    public const int DEFAULT_SUM = 20; // 札の親の点数（これ以上21以下で結界を破る）
 
     private const float SWIPE_DEFAULT_SCALE  = 0.1f;  // スワイプ方向矢印の初期スケール
     private const float SWIPE_MAGNIFY_SCALE  = 0.15f; // スワイプ方向矢印の拡大スケール
@@ -408,7 +409,7 @@ namespace Hunting {
       // and swipes and item buttons are ignored that frame.
       if (Tutorial.TutorialManager.GetClass().IsTalk()) {
         Lib.eTap type = input.GetTap();
-        if (type == Lib.eTap.Normal) {
+        if (type == Lib.eTap.Yes) {
           info.isTutorialTap = true;
 
         }
@@ -460,9 +461,9 @@ namespace Hunting {
         if (collider == null) {
           continue;
         }
-        // GetTap is called a second time when the first result is not Normal. This relies on
+        // GetTap is called a second time when the first result is not Yes. This relies on
         // GetTap giving the same answer twice within one frame.
-        if (input.GetTap(collider) == Lib.eTap.Normal) {
+        if (input.GetTap(collider) == Lib.eTap.Yes) {
           if (unit.unitType == Unit.eUnitType.Hunter) {
             Unit.HunterUnit huntUnit = (Unit.HunterUnit)unit;
             huntUnit.ChangeAct(this);
@@ -505,7 +506,7 @@ namespace Hunting {
         if (collider == null) {
           continue;
         }
-        if (input.GetTap(collider) == Lib.eTap.Normal) {
+        if (input.GetTap(collider) == Lib.eTap.Yes) {
           info.squareID = i;
           m_SelectedSquareID = info.squareID;  // 保存
           Lib.Audio.GetClass().PlaySE("DecideSE", Lib.Audio.eSEChannel.All);
@@ -526,7 +527,7 @@ namespace Hunting {
 
       if (Tutorial.TutorialManager.GetClass().IsTalk()) {
         Lib.eTap type = input.GetTap();
-        if (type == Lib.eTap.Normal) {
+        if (type == Lib.eTap.Yes) {
           info.isTutorialTap = true;
         }
       }
@@ -550,7 +551,7 @@ namespace Hunting {
       var input = Lib.InputCheck.GetInstance().transform.GetComponent<Lib.InputCheck>();
 
       Lib.eTap type = input.GetTap();
-      if (type == Lib.eTap.Normal) {
+      if (type == Lib.eTap.Yes) {
         isGameOver = true;
       }
       return isGameOver;
@@ -1800,7 +1801,7 @@ namespace Hunting {
           continue;
         }
         Unit.EnemyUnit enemy = (Unit.EnemyUnit)unit;
-        if (ZenbeZo.ZenbeZoManager.IsHavingStyle(enemy.zenbeZo, ZenbeZo.eEnemyStyle.Stone)) {// とくせい:石頭
+        if (ZenbeZo.ZenbeZoManager.IsHavingStyle(enemy.zenbeZo, ZenbeZo.STYLE.BARRIER_CHANGE)) {// とくせい:石頭
           enemy.ChangeBarrier();
         }
         // Chaos_EnemyFear overrides every habit check below. Each enemy applies only the first
@@ -1808,12 +1809,12 @@ namespace Hunting {
         if (DataCenter.GetInstance().cookPower == ZenbeZo.eCook.Chaos_EnemyFear) {
           enemy.ChangeFear(true);
         } else
-        if (ZenbeZo.ZenbeZoManager.IsHavingHabit(enemy.zenbeZo, ZenbeZo.eEnemyHabit.HurtedMemberAngry)) {// しゅうせい:仲間が傷つくと激怒する
+        if (ZenbeZo.ZenbeZoManager.IsHavingHabit(enemy.zenbeZo, ZenbeZo.HABIT.AIM_WEAK)) {// しゅうせい:仲間が傷つくと激怒する
           if (Storage.PartyStorage.GetInstance().IsExistHurtedMember()) {
             enemy.ChangeAngry();
           }
         } else
-        if (ZenbeZo.ZenbeZoManager.IsHavingHabit(enemy.zenbeZo, ZenbeZo.eEnemyHabit.AngelAngry)) {// しゅうせい:天使が傷つくと激怒する
+        if (ZenbeZo.ZenbeZoManager.IsHavingHabit(enemy.zenbeZo, ZenbeZo.HABIT.ANGEL_CONTROL)) {// しゅうせい:天使が傷つくと激怒する
           // Any AngelLeader or Taisyakuten anywhere on the board triggers anger, not only nearby
           // ones. With several, ChangeAngry is called more than once.
           for (int j = 0; j < unitSetList.Count; ++j) {
@@ -1824,7 +1825,7 @@ namespace Hunting {
             }
           }
         } else
-        if (ZenbeZo.ZenbeZoManager.IsHavingHabit(enemy.zenbeZo, ZenbeZo.eEnemyHabit.FlyAngry)) {// しゅうせい:ハエが近くにいると激怒する
+        if (ZenbeZo.ZenbeZoManager.IsHavingHabit(enemy.zenbeZo, ZenbeZo.HABIT.NINJA_CONTROL)) {// しゅうせい:ハエが近くにいると激怒する
           for (int j = 0; j < unitSetList.Count; ++j) {
             Unit.UnitBase unit2 = unitSetList[j];
             if (unit2.zenbeZo == ZenbeZo.ZenbeZoManager.GetEnemyID(ZenbeZo.eEnemy.October) ||
@@ -1833,14 +1834,14 @@ namespace Hunting {
             }
           }
         } else 
-         if (ZenbeZo.ZenbeZoManager.IsHavingHabit(enemy.zenbeZo, ZenbeZo.eEnemyHabit.MuzinzoAngry)) {// しゅうせい:無神論者が近くにいると激怒する
+         if (ZenbeZo.ZenbeZoManager.IsHavingHabit(enemy.zenbeZo, ZenbeZo.HABIT.RIVAL)) {// しゅうせい:無神論者が近くにいると激怒する
           for (int j = 0; j < unitSetList.Count; ++j) {
             Unit.UnitBase unit2 = unitSetList[j];
             if (unit2.zenbeZo == ZenbeZo.ZenbeZoManager.GetEnemyID(ZenbeZo.eEnemy.GhostCat)) {
               enemy.ChangeAngry();
             }
           }
-        } else if (ZenbeZo.ZenbeZoManager.IsHavingHabit(enemy.zenbeZo, ZenbeZo.eEnemyHabit.NeedSwnstFear)) {// しゅうせい:泥棒ねずみが近くにいると恐れる
+        } else if (ZenbeZo.ZenbeZoManager.IsHavingHabit(enemy.zenbeZo, ZenbeZo.HABIT.AFRAID_MOUSE)) {// しゅうせい:泥棒ねずみが近くにいると恐れる
           for (int j = 0; j < unitSetList.Count; ++j) {
             Unit.UnitBase unit2 = unitSetList[j];
             if (unit2.zenbeZo == ZenbeZo.ZenbeZoManager.GetEnemyID(ZenbeZo.eEnemy.Rat)) {

@@ -111,7 +111,7 @@ namespace Hunting
     /// Set this before loading the scene. Start and _LoadSound read it to choose the background and
     /// music.
     /// </summary>
-    public static void SetStartStage(ushort stageID, bool is1stStage)
+    public static void SetStartStage(ushort stageID, bool is1stStage = true)
     {
       m_StartStageID = stageID;
       m_Is1stStage = is1stStage;
@@ -585,7 +585,7 @@ namespace Hunting
         m_FieldMngr.DisplayActIcon(false);
         m_Phase = ePhase.ItemUse;
       }
-      else if( Hunting.ZenbeZo.ZenbeZoManager.IsCorrectID(input.itemID,ZenbeZo.eType.Item) ){
+      else if( ZenbeZo.ZenbeZoManager.IsCorrectID(input.itemID,ZenbeZo.eType.Item) ){
         // A negative pushed index means the item button was pressed again to deselect it. The
         // placement is cancelled and control returns to Select.
         if( m_FieldMngr.pushedItemIdx < 0 ){

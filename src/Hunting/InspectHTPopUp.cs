@@ -7,7 +7,7 @@ using Storage;
 using System;
 using Scene;
 using Unit;
-using Unit.BattleParam;
+using static Unit.BattleParam;
 
 namespace Hunting
 {

@@ -1053,7 +1053,7 @@ namespace Hunting
                 return false;
             }
 
-            int enemyID = enemy.zenbeZo;
+            ushort enemyID = enemy.zenbeZo;
             if (ZenbeZo.ZenbeZoManager.IsHavingHabit(enemyID, HABIT_AIM_HUNTER))
             {
                 if (unit.unitType != Unit.eUnitType.Hunter)

@@ -85,7 +85,7 @@ public sealed class Audio : MonoBehaviour
 		/// <summary>
 		/// BGM defaults keep the 0.5 second fade in and fade out set by the constructor.
 		/// </summary>
-		public static stOption BGMDefault(bool bLoop)
+		public static stOption BGMDefault(bool bLoop = true)
 		{
 			stOption ret = new stOption(bLoop);
 
@@ -95,7 +95,7 @@ public sealed class Audio : MonoBehaviour
 		/// <summary>
 		/// SE defaults clear both fades so effects start at full volume and stop immediately.
 		/// </summary>
-		public static stOption SEDefault(bool bLoop)
+		public static stOption SEDefault(bool bLoop = false)
 		{
 			stOption ret = new stOption(bLoop);
 			ret.m_FadeInTime = 0f;
@@ -946,6 +946,14 @@ public sealed class Audio : MonoBehaviour
 			}
 		}
 		return bFound;
+	}
+
+	/// <summary>
+	/// SEを再生（空きチャンネル、SEDefaultのオプション）.
+	/// </summary>
+	public bool PlaySE(string name, eSEChannel channel = eSEChannel.All)
+	{
+		return PlaySE(name, channel, stOption.SEDefault());
 	}
 	
 	/// <summary>

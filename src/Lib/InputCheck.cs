@@ -130,7 +130,7 @@ namespace Lib
         /// タップ情報を取得
         /// </summary>
         /// <returns>The tap.</returns>
-        public eTap GetTap(Collider2D col)
+        public eTap GetTap(Collider2D col = null)
         {
             // The back key check comes first so it wins over any tap finishing in the same frame.
             eInputType inputType = _GetInputType();
@@ -243,7 +243,7 @@ namespace Lib
         /// <summary>
         /// スワイプ情報を取得
         /// </summary>
-        public stSwipe GetSwipe(Collider2D col)
+        public stSwipe GetSwipe(Collider2D col = null)
         {
             stSwipe ret = stSwipe.Default();
 

@@ -2,34 +2,7 @@ using UnityEngine;
 
 namespace Lib
 {
-/// <summary>
-/// タッチ状態.
-/// </summary>
-public enum eTouchState
-{
-	None = 0,
-
-	Press,		///< 押下中
-	Release,	///< 離した
-	/// <summary>
-	/// Shot covers a press and a release on the same input.
-	/// </summary>
-	Shot,		///< 押下中かつ離した
-	Swipe,		///< スワイプ
-}
-
-/// <summary>
-/// タッチ対象.
-/// </summary>
-public enum eTouchTarget
-{
-	None = 0,
-
-	GUIRoot,	///< GUIのルートキャンバス　
-	Sprite,		///< 2Dスプライト
-	Cube,		///< 3Dキューブ
-	Other		///< その他のオブジェクト
-}
+// eTouchState and eTouchTarget stand in InputController.cs.
 
 /// <summary>
 /// ユーザー入力情報.

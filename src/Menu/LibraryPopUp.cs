@@ -606,7 +606,7 @@ namespace Menu
 			int libNum = 0;
 			// Counts enemies marked open in the library against the total enemy count for the
 			// header.
-			for (int i = 0; i < (int)eEnemy.Max; i++)
+			for (int i = 0; i < (int)eEnemy.Num; i++)
 			{
 				ushort enemyID = ZenbeZoManager.GetEnemyID((eEnemy)i);
 				if (Library.GetInstance().IsLibraryOpen(enemyID))
@@ -616,7 +616,7 @@ namespace Menu
 			}
 			
 			UI.Label libLabel = m_PopUp.transform.FindChild("PopUp").FindChild("Monster").FindChild("ListNum").GetComponent<UI.Label>();
-			libLabel.text = "確認数　" + libNum.ToString() + "/" + ((int)eEnemy.Max).ToString();
+			libLabel.text = "確認数　" + libNum.ToString() + "/" + ((int)eEnemy.Num).ToString();
 			
 			for (int i = 0; i < DISP_MS_IN_PAGE; i++)
 			{
@@ -1327,7 +1327,7 @@ namespace Menu
 		{
 			m_NoList.Clear();
 			List<ushort> md_list = new List<ushort>();
-			for (int i = 0; i < (int)eEnemy.Max; i++)
+			for (int i = 0; i < (int)eEnemy.Num; i++)
 			{
 				ushort enemyID = ZenbeZoManager.GetEnemyID((eEnemy)i);
 				md_list.Add(enemyID);
@@ -1373,17 +1373,17 @@ namespace Menu
 			
 			List<ushort> allAddList = new List<ushort>();
 			eStageType oldType = eStageType.None;
-			for (int i = 0; i < (int)eStage.Max; i++)
+			for (int i = 0; i < (int)eStage.Num; i++)
 			{
 				stStageData stageData = ZenbeZoManager.GetStageDataFromIdx(i);
 				eStageType nowType = ZenbeZoManager.GetStageType(stageData.zenbeZo);
 				
 				// 進行度に応じて絞込み
-				if (ProcessManager.GetInstance().process < ProcessManager.eProcess.Process1_4 &&
-				    nowType >= eStageType.Chapter1_4) continue;
+				if (ProcessManager.GetInstance().process < ProcessManager.eProcess.MainStory2 &&
+				    nowType >= eStageType.YokaiTemple) continue;
 				
-				if (ProcessManager.GetInstance().process < ProcessManager.eProcess.Process1_5 &&
-				    nowType >= eStageType.Chapter1_7) continue;
+				if (ProcessManager.GetInstance().process < ProcessManager.eProcess.MainStory2_2 &&
+				    nowType >= eStageType.MoonCity) continue;
 				
 				// A new stage type closes the current page under the previous type's name and
 				// resets the duplicate filter, so an enemy living in two stage types appears on
@@ -1486,7 +1486,7 @@ namespace Menu
 		/// <summary>
 		/// Page count for the given view. Monster main uses the built lists, so it is 0 until
 		/// MakeMonsterList has run. Monster detail is one page per enemy. Place is the highest open
-		/// checkpoint index plus one, searched downward from SC_ChampKare, so a closed checkpoint
+		/// checkpoint index plus one, searched downward from the last place page, so a closed checkpoint
 		/// below an open one still counts; it is 0 when none are open.
 		/// </summary>
 		private int _GetPageNum(eCategory cat, eLevel level, eSortType sort)
@@ -1508,12 +1508,12 @@ namespace Menu
 				}
 				else if (level == eLevel.Detail)
 				{
-					ret = (int)eEnemy.Max;
+					ret = (int)eEnemy.Num;
 				}
 			}
 			else if (cat == eCategory.Place)
 			{
-				for (int i = (int)eCheckpoint.SC_ChampKare; i >= 0; i--)
+				for (int i = Library.PLACE_LIBRARY_PAGE_NUM - 1; i >= 0; i--)
 				{
 					ushort stageID = Library.GetStageID(i);
 					eStageType stageType = ZenbeZoManager.GetStageType(stageID);
@@ -1554,7 +1554,7 @@ namespace Menu
 				ret.Add(tempName);
 			}
 
-			for (int i = 0; i < (int)eStage.Max; i++)
+			for (int i = 0; i < (int)eStage.Num; i++)
 			{
 				stStageData stageData = ZenbeZoManager.GetStageDataFromIdx(i);
 				bool isCheck = false;
@@ -1645,7 +1645,7 @@ namespace Menu
 		/// </summary>
 		private ushort _GetEnemyIDFromDictNo(int dictNo)
 		{
-			for (int i = 0; i < (int)eEnemy.Max; i++)
+			for (int i = 0; i < (int)eEnemy.Num; i++)
 			{
 				stEnemyData enemyData = ZenbeZoManager.GetEnemyDataFromIdx(i);
 				if (dictNo == enemyData.dictNo)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Dungeon;
 using Lib;
 
 namespace Menu{

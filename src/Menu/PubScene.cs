@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dungeon;
 using Lib;
 using ZenbeZo;
 using Storage;

@@ -997,8 +997,8 @@ namespace Msg
 			if( m_TargetWindow == null ) return;
 
 			string msg									= string.Empty;
-			// Only Stone and Tree have wording.
-			if( (ZenbeZo.eTrap.Stone) == trap )
+			// Only Rock and Tree have wording.
+			if( (ZenbeZo.eTrap.Rock) == trap )
 			{
 				string targetName						= ZenbeZo.ZenbeZoManager.GetName( target.zenbeZo );
 				msg										= targetName + "は　なんと岩を破壊した！\n";
@@ -1113,7 +1113,7 @@ namespace Msg
 		//---------------------------
 		// 化けの皮はがれメッセージを送る
 		//---------------------------
-		public void SendReleaseTransformMsg( Unit.EnemyUnit transformer )
+		public void SendReleaseTransformMsg( Unit.EnemyUnit transformer = null )
 		{
 			if( m_TargetWindow == null ) return;
 			
@@ -1400,10 +1400,10 @@ namespace Msg
 			if( m_TargetWindow == null ) return;
 
 			// The name is looked up before the weather is checked, so actor must be non-null even
-			// for Clear, whose text does not use it. Weather values not listed send nothing.
+			// for Sunny, whose text does not use it. Weather values not listed send nothing.
 			string	 actorName			= ZenbeZo.ZenbeZoManager.GetName( actor.zenbeZo );
 			
-			if( weather == Hunting.eWeather.Clear )
+			if( weather == Hunting.eWeather.Sunny )
 			{
 				string	 msg0				= "雲の間から\n陽の光が差し込んできた！\n";
 				string	 msg				= msg0;

@@ -183,7 +183,7 @@ namespace Msg
 		}
 
 		//----------------------------------------------------
-		public void AddMsg( string msg, bool isNoTime )
+		public void AddMsg( string msg, bool isNoTime = false )
 		{
 			// In overwrite mode, the message at the front of the list is removed before the new
 			// one is queued.

@@ -33,7 +33,7 @@ namespace Overlay
 			// exists.
 			Undisplay( type );
 
-			if( type == eBannerType.Lucky )
+			if( type == eBannerType.TreasureChance )
 			{
 				// The component is added by name string, so the class name must stay in step with
 				// the type used for the cast.
@@ -66,7 +66,7 @@ namespace Overlay
 
 		public void Undisplay( eBannerType type )
 		{
-			if( type == eBannerType.Lucky )
+			if( type == eBannerType.TreasureChance )
 			{
 				// The banner's GameObject is destroyed before the component, so the UI does not
 				// outlive its owner.

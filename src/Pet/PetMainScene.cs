@@ -197,12 +197,12 @@ namespace Pet
 	    	// loyalty-max tutorial, then the diary. After the loyalty-max tutorial the diary is
 	    	// opened from _TutorialBoardCallback. After the first-visit tutorial no diary opens
 	    	// this visit.
-	    	if (!Storage.ProcessManager.GetInstance().ChkEventFlag(Storage.ProcessManager.eEventFlag.Player_0_4))
+	    	if (!Storage.ProcessManager.GetInstance().ChkEventFlag(Storage.ProcessManager.EVENT_TUTORIAL_C))
 	        {
 	            m_TutorialBoard.Generate(Tutorial.TutorialBoardPopUp.eType.PetStart);
 	        }
 			// もし忠誠心が最大の猟犬が一体でもいたら
-	    	else if (!Storage.ProcessManager.GetInstance().ChkEventFlag(Storage.ProcessManager.eEventFlag.Player_0_7) && Storage.PartyStorage.GetInstance().IsExistLoyaltyMax())
+	    	else if (!Storage.ProcessManager.GetInstance().ChkEventFlag(Storage.ProcessManager.EVENT_TUTORIAL_E) && Storage.PartyStorage.GetInstance().IsExistLoyaltyMax())
 	        {
 	            m_TutorialBoard.Generate(Tutorial.TutorialBoardPopUp.eType.PetClear);
 	        }

@@ -95,7 +95,7 @@ namespace Storage
         private List<ushort> m_TreasureList = new List<ushort>();
 
         // 消費アイテム(ポケットに入っているアイテム)
-        private int[] m_UseItemNum = new int[(int)ZenbeZo.eItem.NUM];
+        private int[] m_UseItemNum = new int[(int)ZenbeZo.eItem.Num];
 
 		// シングルトンにする
 		private ItemStorage()
@@ -183,7 +183,7 @@ namespace Storage
             else if (ZenbeZo.ZenbeZoManager.IsCorrectID(prizeID, ZenbeZo.eType.Weapon))
             {
                 ZenbeZo.stWeaponData weaponData = ZenbeZo.ZenbeZoManager.GetWeaponData(prizeID);
-                if (weaponData.type == ZenbeZo.eWeaponType.sling) return "PrizeIconList_SlingShot";
+                if (weaponData.type == ZenbeZo.eWeaponType.SlingShot) return "PrizeIconList_SlingShot";
                 if (weaponData.type == ZenbeZo.eWeaponType.Bow) return "PrizeIconList_Bow";
                 if (weaponData.type == ZenbeZo.eWeaponType.Gun) return "PrizeIconList_Gun";
                 return null;
@@ -326,7 +326,7 @@ namespace Storage
             }
             m_TmpEquipList.Clear();
             // アイテムは返す
-            for (int i = 0; i < (int)ZenbeZo.eItem.NUM; i++)
+            for (int i = 0; i < (int)ZenbeZo.eItem.Num; i++)
             {
                 // The pocket contents go back to storage. Rock and Pecker are skipped by
                 // _AddStackItem, so their ITEM_INFINITY_NUM count never reaches storage.
@@ -371,7 +371,7 @@ namespace Storage
             m_TmpItemList.Clear();
             m_TmpEquipList.Clear();
             m_TmpPetList.Clear();
-            for (int i = 0; i < (int)ZenbeZo.eItem.NUM; i++)
+            for (int i = 0; i < (int)ZenbeZo.eItem.Num; i++)
             {
                 if (!_AddStackItem(ZenbeZo.ZenbeZoManager.GetItemID((ZenbeZo.eItem)i), m_UseItemNum[i], false)) ret = false;
             }
@@ -492,7 +492,7 @@ namespace Storage
         // 消費アイテムリスト
         public void ClearUseItem()
         {
-            for (int i = 0; i < (int)ZenbeZo.eItem.NUM; i++)
+            for (int i = 0; i < (int)ZenbeZo.eItem.Num; i++)
             {
                 m_UseItemNum[i] = 0;
             }

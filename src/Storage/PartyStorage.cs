@@ -268,7 +268,7 @@ namespace Storage
 				Unit.UnitBase unit = setList[ii];
 				//-------------------------------------------------------------
 				//* ハンター以外は対象外
-				if(unit.unitType != Unit.UnitStorage.UNIT_CATEGORY.HUNTER) continue;
+				if(unit.unitType != Unit.eUnitType.Hunter) continue;
 
 				Unit.HunterUnit hunterUnit = (Unit.HunterUnit)unit;
 				for(int jj=0; jj<tmpList.Count; jj++)

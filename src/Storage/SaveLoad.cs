@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Process;
-using Save;
 
 namespace Storage
 {

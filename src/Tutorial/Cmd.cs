@@ -89,7 +89,7 @@ namespace Tutorial {
 	}
 
 	/// <summary>
-	/// One message step with a highlight position and CMD bit flags. Constructors without a
+	/// One message step with a highlight position and eConvCmd bit flags. Constructors without a
 	/// position set lightPos to (-1,-1), which means no highlight.
 	/// </summary>
 	public struct stConvData {
@@ -100,7 +100,7 @@ namespace Tutorial {
 		public stConvData(string valMsg, ushort valItemID) {
 			msg = valMsg;
 			lightPos = new Vector2(FieldManager.GetItemButtonX(valItemID), FieldManager.GetItemButtonY(valItemID));
-			cmd = CMD.NONE;
+			cmd = eConvCmd.ConvCmd_None;
 		}
 
 		public stConvData(string valMsg, ushort valItemID, ulong valCmd) {
@@ -115,7 +115,7 @@ namespace Tutorial {
 			// overloads add a pixel offset after that conversion.
 			int pos = FieldManager.GetSquareID(valSqX, valSqY);
 			lightPos = new Vector2(FieldManager.GetSquarePixelX(pos), FieldManager.GetSquarePixelY(pos));
-			cmd = CMD.NONE;
+			cmd = eConvCmd.ConvCmd_None;
 		}
 
 		public stConvData(string valMsg, int valSqX, int valSqY, ulong valCmd){
@@ -129,7 +129,7 @@ namespace Tutorial {
 			msg = valMsg;
 			int pos = FieldManager.GetSquareID(valSqX, valSqY);
 			lightPos = new Vector2(FieldManager.GetSquarePixelX(pos)+dif.x, FieldManager.GetSquarePixelY(pos)+dif.y);
-			cmd = CMD.NONE;
+			cmd = eConvCmd.ConvCmd_None;
 		}
 
 		public stConvData(string valMsg, int valSqX, int valSqY, Vector2 dif, ulong valCmd) {
@@ -142,7 +142,7 @@ namespace Tutorial {
 		public stConvData(string valMsg, Vector2 valLightPos) {
 			msg = valMsg;
 			lightPos = valLightPos;
-			cmd = CMD.NONE;
+			cmd = eConvCmd.ConvCmd_None;
 		}
 
 		public stConvData(string valMsg, Vector2 valLightPos, ulong valCmd) {
@@ -154,7 +154,7 @@ namespace Tutorial {
 		public stConvData(string valMsg) {
 			msg = valMsg;
 			lightPos = new Vector2(-1,-1);
-			cmd = CMD.NONE;
+			cmd = eConvCmd.ConvCmd_None;
 		}
 
 		public stConvData(string valMsg, ulong valCmd) {
@@ -171,13 +171,13 @@ namespace Tutorial {
 			if(lightPos.x >= 0 && lightPos.y >= 0) {
 				return true;
 			}
-			else if((cmd & CMD.LIGHT_HUNTER_A) != CMD.NONE) {	//プレイヤーを光らせるとき
+			else if((cmd & eConvCmd.ConvCmd_UnitFollowingHunterA) != eConvCmd.ConvCmd_None) {	//プレイヤーを光らせるとき
 				return true;
 			}
-			else if((cmd & CMD.LIGHT_HUNTER_B) != CMD.NONE) {	//プレイヤー使い魔を光らせるとき
+			else if((cmd & eConvCmd.ConvCmd_UnitFollowingHunterB) != eConvCmd.ConvCmd_None) {	//プレイヤー使い魔を光らせるとき
 				return true;
 			}
-			else if((cmd & CMD.DISPLAY_BLACK) != CMD.NONE) {	//シーン遷移時には必ず暗くする
+			else if((cmd & eConvCmd.DISPLAY_BLACK) != eConvCmd.ConvCmd_None) {	//シーン遷移時には必ず暗くする
 				return true;
 			}
 			return false;
@@ -278,40 +278,40 @@ namespace Tutorial {
 	/// plain int 1 &lt;&lt; 31 is negative and would sign-extend, and 1 &lt;&lt; 32 on an int wraps
 	/// around to 1.
 	/// </summary>
-	public class CMD {
-		public const ulong NONE = 0;
-		public const ulong NO_ATTACK = 1;
-		public const ulong OK_ATTACK = 1 << 1;
+	public class eConvCmd {
+		public const ulong ConvCmd_None = 0;
+		public const ulong ConvCmd_NoMove = 1;
+		public const ulong ConvCmd_EndNoMove = 1 << 1;
 		public const ulong DISPLAY_BLACK = 1 << 2;
-		public const ulong WIN_SP_UP = 1 << 3;
-		public const ulong WIN_UP = 1 << 4;
-		public const ulong WIN_MIDDLE = 1 << 5;
-		public const ulong WIN_DOWN = 1 << 6;
-		public const ulong WIN_SP_DOWN = 1 << 7;
-		public const ulong LIGHT_HUNTER_A = 1 << 8;
-		public const ulong LIGHT_HUNTER_B = 1 << 9;
-		public const ulong LIGHT_X_WIDE = 1 << 10;
-		public const ulong LIGHT_Y_WIDE = 1 << 11;
-		public const ulong LIGHT_X_SP_WIDE = 1 << 12;
-		public const ulong LIGHT_Y_SP_WIDE = 1 << 13;
-		public const ulong LIGHT_X_NARROW = 1 << 14;
-		public const ulong LIGHT_Y_NARROW = 1 << 15;
-		public const ulong LIGHT_X_SLIDE = 1 << 16;
-		public const ulong LIGHT_Y_SLIDE = 1 << 17;
-		public const ulong CHANGE_ACT_WAIT_0 = 1 << 18;
-		public const ulong CHANGE_ACT_MOVE_0 = 1 << 19;
-		public const ulong CHANGE_ACT_ATTACK_0 = 1 << 20;
-		public const ulong CHANGE_ACT_WAIT_1 = 1 << 21;
-		public const ulong CHANGE_ACT_MOVE_1 = 1 << 22;
-		public const ulong CHANGE_ACT_ATTACK_1 = 1 << 23;
-		public const ulong DISPLAY_SWIPE_ALL = 1 << 24;
-		public const ulong DISPLAY_SWIPE_UP = 1 << 25;
-		public const ulong DISPLAY_SWIPE_DOWN = 1 << 26;
-		public const ulong DISPLAY_SWIPE_LEFT = 1 << 27;
-		public const ulong DISPLAY_SWIPE_RIGHT = 1 << 28;
-		public const ulong UNDISPLAY_SWIPE = 1 << 29;
-		public const ulong DISPLAY_ROCK_PLACE = 1 << 30;
-		public const ulong DISPLAY_PECKER_PLACE = (ulong)1 << 31;
-		public const ulong UNDISPLAY_ITEM_PLACE = (ulong)1 << 32;
+		public const ulong ConvCmd_WinPosSP_UP = 1 << 3;
+		public const ulong ConvCmd_WinPosUP = 1 << 4;
+		public const ulong ConvCmd_WinPosMIDDLE = 1 << 5;
+		public const ulong ConvCmd_WinPosDOWN = 1 << 6;
+		public const ulong ConvCmd_WinPosSP_DOWN = 1 << 7;
+		public const ulong ConvCmd_UnitFollowingHunterA = 1 << 8;
+		public const ulong ConvCmd_UnitFollowingHunterB = 1 << 9;
+		public const ulong ConvCmd_LightAdjustLarge_X2 = 1 << 10;
+		public const ulong ConvCmd_LightAdjustLarge_Y2 = 1 << 11;
+		public const ulong ConvCmd_LightAdjustLarge_X3 = 1 << 12;
+		public const ulong ConvCmd_LightAdjustLarge_Y3 = 1 << 13;
+		public const ulong ConvCmd_LightAdjustSmall_X2 = 1 << 14;
+		public const ulong ConvCmd_LightAdjustSmall_Y2 = 1 << 15;
+		public const ulong ConvCmd_LightAdjustPositionRight = 1 << 16;
+		public const ulong ConvCmd_LightAdjustPositionUp = 1 << 17;
+		public const ulong ConvCmd_HunterA_Wait = 1 << 18;
+		public const ulong ConvCmd_HunterA_Move = 1 << 19;
+		public const ulong ConvCmd_HunterA_Attack = 1 << 20;
+		public const ulong ConvCmd_HunterB_Wait = 1 << 21;
+		public const ulong ConvCmd_HunterB_Move = 1 << 22;
+		public const ulong ConvCmd_HunterB_Attack = 1 << 23;
+		public const ulong ConvCmd_Project_SwipeMark_None = 1 << 24;
+		public const ulong ConvCmd_Project_SwipeMark_Up = 1 << 25;
+		public const ulong ConvCmd_Project_SwipeMark_Down = 1 << 26;
+		public const ulong ConvCmd_Project_SwipeMark_Left = 1 << 27;
+		public const ulong ConvCmd_Project_SwipeMark_Right = 1 << 28;
+		public const ulong ConvCmd_Project_SwipeMark_None_Clear = 1 << 29;
+		public const ulong ConvCmd_Project_UseItem_Stone = 1 << 30;
+		public const ulong ConvCmd_Project_UseItem_Pecker = (ulong)1 << 31;
+		public const ulong ConvCmd_Project_UseItem_None_Clear = (ulong)1 << 32;
 	}
 }

@@ -167,10 +167,10 @@ namespace Unit
                 name = "封印";
             } else if( ab == eAbnormal.Charge ){
                 name = "溜め状態";
-            } else if( ab >= eAbnormal.DamageReduce1 && ab <= eAbnormal.DamageReduce3 ){
-                // Every level from DamageReduce1 to DamageReduce3 shares one display name.
+            } else if( ab >= eAbnormal.SlingShotOK && ab <= eAbnormal.GunOK ){
+                // Every barrier from SlingShotOK to GunOK shares one display name.
                 name = "仏の加護";
-            } else  if( ab >= eAbnormal.Deal100 && ab <= eAbnormal.Deal200 ){
+            } else  if( ab >= eAbnormal.CardA && ab <= eAbnormal.CardK ){
                 name = "ディーラー";
             }
             return name;
@@ -314,7 +314,7 @@ namespace Unit
         {
             // Only entries below InBattleMax count; entries from there up to Max do not make a
             // unit unhealthy.
-            for( int ii = 0; ii < (int)eAbnormal.InBattleMax; ii++ ){
+            for( int ii = 0; ii < (int)eAbnormal.StatusNum; ii++ ){
                 if( this.m_Abnormal[ii] > 0 ){
                     return false;
                 }
@@ -361,9 +361,9 @@ namespace Unit
                 this.m_Abnormal[ (int)ab ] = ETERNAL_ABNORMAL_TURN;
             }else if( ab == eAbnormal.MoonLight ){
                 this.m_Abnormal[ (int)ab ] = ETERNAL_ABNORMAL_TURN;
-            } else if( ab >= eAbnormal.DamageReduce1 && ab <= eAbnormal.DamageReduce3 ){
+            } else if( ab >= eAbnormal.SlingShotOK && ab <= eAbnormal.GunOK ){
                 this.m_Abnormal[ (int)ab ] = ETERNAL_ABNORMAL_TURN;
-            } else if( ab >= eAbnormal.Deal100 && ab <= eAbnormal.Deal200 ){
+            } else if( ab >= eAbnormal.CardA && ab <= eAbnormal.CardK ){
                 this.m_Abnormal[ (int)ab ] = ETERNAL_ABNORMAL_TURN;
             } else if( ab == eAbnormal.DontMove ){
                 int rand = Lib.Calc.GetRandInc( DONTMOVE_MIN_TURN, DONTMOVE_MAX_TURN );

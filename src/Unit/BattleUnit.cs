@@ -13,6 +13,7 @@ namespace Unit
 		protected const uint FLAG_ACID_FALLEN    = 0x00040000;
 
 		protected BattleParam m_Param = null;
+		public const int DIR_NUM = (int)Common.Define.eDir.Num;
 		protected BattleUnit[] m_AtkTarget = new BattleUnit[DIR_NUM];
 		protected BattleUnit[] m_Catch     = new BattleUnit[DIR_NUM];
 		protected BattleUnit[] m_Catched   = new BattleUnit[DIR_NUM];
@@ -285,7 +286,7 @@ namespace Unit
 			m_Param.extacy = 0;
 			_RefreshParam();
 		}
-		virtual public void ChangeFear(bool isForce, bool isIgnoreSleep)
+		virtual public void ChangeFear(bool isForce, bool isIgnoreSleep = false)
 		{	// フィアーっぽくする
 			SetAbnormal( eAbnormal.Fear );
 			ResAbnormal( eAbnormal.Empty );
@@ -453,7 +454,7 @@ namespace Unit
 			return Common.Define.eDir.None;
 		}
 		
-		public void CheckCatching(bool isActiveAct)
+		public void CheckCatching(bool isActiveAct = false)
 		{	// キャッチしているか調べ反映させる
 			if(unitType == eUnitType.Player)
 			{
@@ -599,11 +600,11 @@ namespace Unit
 			return 0;
 		}
 
-		public void SetDamageEffect(Hunting.FieldManager fieldMngr, int damage, bool isAutoRelease)
+		public void SetDamageEffect(Hunting.FieldManager fieldMngr, int damage, bool isAutoRelease = true)
 		{
 			SetDamageEffect(fieldMngr, damage, Effect.DamageEffect.eExtraDamageType.Normal, isAutoRelease);
 		}
-		public void SetDamageEffect(Hunting.FieldManager fieldMngr, int damage, Effect.DamageEffect.eExtraDamageType type, bool isAutoRelease)
+		public void SetDamageEffect(Hunting.FieldManager fieldMngr, int damage, Effect.DamageEffect.eExtraDamageType type, bool isAutoRelease = true)
 		{
 			// Finished auto-release effects are cleared first so they do not block this one. Only
 			// one effect can live in m_EffectObj at a time, so if another effect is still present
@@ -629,7 +630,7 @@ namespace Unit
 			
 			_RefreshDraw();
 		}
-		public void SetDamageEffect(Hunting.FieldManager fieldMngr, Hunting.BattleCalc.stAtkResult result, bool isAutoRelease)
+		public void SetDamageEffect(Hunting.FieldManager fieldMngr, Hunting.BattleCalc.stAtkResult result, bool isAutoRelease = true)
 		{
 			if(m_EffectObj != null){
 				return;
@@ -686,7 +687,7 @@ namespace Unit
 			}
 		}
 		
-		public void SetTrappedEffect(ushort trapID, bool isAutoRelease)
+		public void SetTrappedEffect(ushort trapID, bool isAutoRelease = true)
 		{
 			CheckAutoRelease();
 			
@@ -739,7 +740,7 @@ namespace Unit
 			}
 		}
 
-		public void SetRecoveryEffect(Hunting.BattleCalc.stRecResult result, bool isAutoRelease)
+		public void SetRecoveryEffect(Hunting.BattleCalc.stRecResult result, bool isAutoRelease = true)
 		{
 			CheckAutoRelease();
 			
@@ -794,7 +795,7 @@ namespace Unit
 			}
 		}
 		
-		public void SetPowerUpEffect(Effect.PowerUpEffect.ePWType type, int value, bool isAutoRelease)
+		public void SetPowerUpEffect(Effect.PowerUpEffect.ePWType type, int value, bool isAutoRelease = true)
 		{
 			CheckAutoRelease();
 			
@@ -849,7 +850,7 @@ namespace Unit
 			}
 		}
 
-		public void SetDeathEffect(bool isAutoRelease)
+		public void SetDeathEffect(bool isAutoRelease = true)
 		{
 			CheckAutoRelease();
 			

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Common.Define;
+using static Common.Define;
 using ZenbeZo;
 using Hunting;
 using Lib;
@@ -83,9 +83,9 @@ namespace Unit
 		{
 			string				file = null;
 
-			// Enemies up to TrapPlant2 use the first sheet and later ones use the second. The
+			// Enemies up to Taisyakuten use the first sheet and later ones use the second. The
 			// cut-off must match GetEnemySpriteName.
-			if(		en <= eEnemy.TrapPlant2 )	{	file = "Hunting/Unit/Textures/EnemyList";		}
+			if(		en <= eEnemy.Taisyakuten )	{	file = "Hunting/Unit/Textures/EnemyList";		}
 			else								{	file = "Hunting/Unit/Textures/EnemyList2";		}
 
 			return file;
@@ -100,10 +100,10 @@ namespace Unit
 
 			string				name = null;
 
-			// Second-sheet names count from Secretary as 00. For example, Secretary+3 gives
+			// Second-sheet names count from YomogiRabbit as 00. For example, YomogiRabbit+3 gives
 			// "EnemyList2_03", and id 26 on the first sheet gives "EnemyList_1A".
-			if(		en <= eEnemy.TrapPlant2 )	{	name = "EnemyList_" + ((int)en).ToString("X2");		}
-			else								{	name = "EnemyList2_" + ((int)(en-eEnemy.Secretary)).ToString("X2");	}
+			if(		en <= eEnemy.Taisyakuten )	{	name = "EnemyList_" + ((int)en).ToString("X2");		}
+			else								{	name = "EnemyList2_" + ((int)(en-eEnemy.YomogiRabbit)).ToString("X2");	}
 
 			return name;
 		}
@@ -115,7 +115,7 @@ namespace Unit
 		{
 			string				file = null;
 
-			if(		pet <= ePet.TrapPlant2 )	{	file = "Hunting/Unit/Textures/EnemyList";		}
+			if(		pet <= ePet.Taisyakuten )	{	file = "Hunting/Unit/Textures/EnemyList";		}
 			else								{	file = "Hunting/Unit/Textures/EnemyList2";		}
 
 			return file;
@@ -132,8 +132,8 @@ namespace Unit
 
 			// Pets follow the same sheet split and numbering as enemies, so the ePet order must
 			// line up with the sprite sheets.
-			if(		pet <= ePet.TrapPlant2 )	{	name = "EnemyList_" + ((int)pet).ToString("X2");		}
-			else								{	name = "EnemyList2_" + ((int)(pet-ePet.Secretary)).ToString("X2");	}
+			if(		pet <= ePet.Taisyakuten )	{	name = "EnemyList_" + ((int)pet).ToString("X2");		}
+			else								{	name = "EnemyList2_" + ((int)(pet-ePet.YomogiRabbit)).ToString("X2");	}
 
 			return name;
 		}
@@ -210,7 +210,7 @@ namespace Unit
 			// Disguise styles are checked in this order and only the first match applies. Every
 			// branch that shows a false face sets FLAG_TRANSFORM so that ReleaseTransform can
 			// restore the real face.
-			if(		ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_TRANSFORMATION_RANDOM )	)
+			if(		ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.TRANSFORMATION )	)
 			{
 				eEnemy enemyFake = GetTransformationTarget();
 				face.LoadMultiple( GetEnemyFileName(enemyFake), GetEnemySpriteName(enemyFake) );
@@ -218,14 +218,14 @@ namespace Unit
 				// 各特異能力
 				SetFlag( FLAG_TRANSFORM );
 			}
-			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_TRANSFORMATION_GOD )		)
+			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.SP_TRANSFORMATION )		)
 			{
 				face.LoadMultiple( GetEnemyFileName(eEnemy.GodServant), GetEnemySpriteName(eEnemy.GodServant) );
 
 				// 各特異能力
 				SetFlag( FLAG_TRANSFORM );
 			}
-			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_MOON_TRANSFORMATION )	)
+			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.MAGIC_TRANS )	)
 			{
 				// The moon disguise applies only in the illusion room. Elsewhere the real face
 				// loads and no flag is set.
@@ -244,7 +244,7 @@ namespace Unit
 					face.LoadMultiple( GetEnemyFileName((eEnemy)enemyIdx), GetEnemySpriteName((eEnemy)enemyIdx) );
 				}
 			}
-			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_TREE )					)
+			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.TRANSFORM_TREE )					)
 			{
 				face.LoadMultiple( TrapUnit.GetTrapFileName(eTrap.Tree), TrapUnit.GetTrapSpriteName(eTrap.Tree) );
 
@@ -254,7 +254,7 @@ namespace Unit
 				// IsTransformPerfect reports, and it is cleared on release.
 				SetFlag( FLAG_HIDE_STATUS );
 			}
-			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_RED_TREE )				)
+			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.TRANSFORM_REDTREE )				)
 			{
 				face.LoadMultiple( TrapUnit.GetTrapFileName(eTrap.RedTree), TrapUnit.GetTrapSpriteName(eTrap.RedTree) );
 
@@ -262,7 +262,7 @@ namespace Unit
 				SetFlag( FLAG_TRANSFORM );
 				SetFlag( FLAG_HIDE_STATUS );
 			}
-			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_ROCK )					)
+			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.TRANSFORM_ROCK )					)
 			{
 				face.LoadMultiple( TrapUnit.GetTrapFileName(eTrap.Rock), TrapUnit.GetTrapSpriteName(eTrap.Rock) );
 
@@ -270,7 +270,7 @@ namespace Unit
 				SetFlag( FLAG_TRANSFORM );
 				SetFlag( FLAG_HIDE_STATUS );
 			}
-			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_MAD_POCKET )				)
+			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.TRANSFORM_MAD )				)
 			{
 				face.LoadMultiple( TrapUnit.GetTrapFileName(eTrap.Mad), TrapUnit.GetTrapSpriteName(eTrap.Mad) );
 
@@ -278,7 +278,7 @@ namespace Unit
 				SetFlag( FLAG_TRANSFORM );
 				SetFlag( FLAG_HIDE_STATUS );
 			}
-			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_INVISIBLE )				)
+			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.PROTECT_COLOR )				)
 			{
 				face.LoadMultiple( TrapUnit.GetTrapFileName(eTrap.Invisible), TrapUnit.GetTrapSpriteName(eTrap.Invisible) );
 
@@ -286,7 +286,7 @@ namespace Unit
 				SetFlag( FLAG_TRANSFORM );
 				SetFlag( FLAG_HIDE_STATUS );
 			}
-			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_ILLUSION )				)
+			else if( ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.TRANSFORM_ILLUSION )				)
 			{
 				if
 				(
@@ -310,20 +310,20 @@ namespace Unit
 			}
 
 			// 各特異能力
-			if(		ZenbeZoManager.IsHavingHabit( zenbeZo, ZenbeZoManager.ENEMY_HABITS_SLEEPY )	    	)
+			if(		ZenbeZoManager.IsHavingHabit( zenbeZo, HABIT.SLEEP )	    	)
 			{
 				SetAbnormal( eAbnormal.Sleep );
 			}
 
-			if(		ZenbeZoManager.IsHavingHabit( zenbeZo, ZenbeZoManager.ENEMY_HABITS_PREY )			)
+			if(		ZenbeZoManager.IsHavingHabit( zenbeZo, HABIT.ANGRY )			)
 			{
 				SetAbnormal( eAbnormal.Angry );
 			}
-			else if( ZenbeZoManager.IsHavingHabit( zenbeZo, ZenbeZoManager.ENEMY_HABITS_SELFCARE )		)
+			else if( ZenbeZoManager.IsHavingHabit( zenbeZo, HABIT.CAUTION )		)
 			{
 				SetAbnormal( eAbnormal.Fear );
 			}
-			else if( ZenbeZoManager.IsHavingHabit( zenbeZo, ZenbeZoManager.ENEMY_HABITS_IN_BOX )		)
+			else if( ZenbeZoManager.IsHavingHabit( zenbeZo, HABIT.EMPTY )		)
 			{
 				SetAbnormal( eAbnormal.Empty );
 			}
@@ -440,7 +440,7 @@ namespace Unit
 		/// <summary>
 		/// 怖がる状態に変更.
 		/// </summary>
-		public override void	ChangeFear( bool isForce, bool isIgnoreSleep )
+		public override void	ChangeFear( bool isForce, bool isIgnoreSleep = false )
 		{
 			bool				isAct = true;
 
@@ -457,7 +457,7 @@ namespace Unit
 				{
 					isAct = false;
 				}
-				else if( IsAbnormal(eAbnormal.Angry) && !ZenbeZoManager.IsHavingHabit( zenbeZo, ZenbeZoManager.ENEMY_HABITS_SANWA_ANGRY )	)
+				else if( IsAbnormal(eAbnormal.Angry) && !ZenbeZoManager.IsHavingHabit( zenbeZo, HABIT.TIMID )	)
 				{
 					isAct = false;
 				}
@@ -470,15 +470,15 @@ namespace Unit
 				// apply.
 				if
 				(
-					ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_TRANSFORMATION_RANDOM )
-				||	ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_TRANSFORMATION_GOD )
-				||	ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_MOON_TRANSFORMATION )
-				||	ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_TREE )
-				||	ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_RED_TREE )
-				||	ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_ROCK )
-				||	ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_MAD_POCKET )
-				||	ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_INVISIBLE )
-				||	ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_STYLE_ILLUSION )
+					ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.TRANSFORMATION )
+				||	ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.SP_TRANSFORMATION )
+				||	ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.MAGIC_TRANS )
+				||	ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.TRANSFORM_TREE )
+				||	ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.TRANSFORM_REDTREE )
+				||	ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.TRANSFORM_ROCK )
+				||	ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.TRANSFORM_MAD )
+				||	ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.PROTECT_COLOR )
+				||	ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.TRANSFORM_ILLUSION )
 				)
 				{
 					ReleaseTransform();
@@ -550,7 +550,7 @@ namespace Unit
 					else								{	m_Act = eAct.Wait;		}
 				}
 			}
-			else if( ZenbeZoManager.IsHavingHabit( zenbeZo, ZenbeZoManager.ENEMY_HABITS_HUNT ) )
+			else if( ZenbeZoManager.IsHavingHabit( zenbeZo, HABIT.ACTIVE ) )
 			{
 				if( IsMoveFree() )						{	m_Act = eAct.Prey;		}
 				else if( IsAttackOK() )					{	m_Act = eAct.Resist;	}
@@ -560,18 +560,18 @@ namespace Unit
 			{
 				m_Act = eAct.Resist;
 			}
-			else if(	ZenbeZoManager.IsHavingHabit(zenbeZo,ZenbeZoManager.ENEMY_HABITS_CLOSE)	||
-						ZenbeZoManager.IsHavingHabit(zenbeZo,ZenbeZoManager.ENEMY_HABITS_MOVE)	||
-						ZenbeZoManager.IsHavingHabit(zenbeZo,ZenbeZoManager.ENEMY_HABITS_NEXT)	||
-						ZenbeZoManager.IsHavingHabit(zenbeZo,ZenbeZoManager.ENEMY_HABITS_KEEPON)	||
-						ZenbeZoManager.IsHavingHabit(zenbeZo,ZenbeZoManager.ENEMY_HABITS_SLOW)	||
-						ZenbeZoManager.IsHavingHabit(zenbeZo,ZenbeZoManager.ENEMY_HABITS_PASS)	||
-						ZenbeZoManager.IsHavingHabit(zenbeZo,ZenbeZoManager.ENEMY_HABITS_NEAR_FLOWER)	||
-						ZenbeZoManager.IsHavingHabit(zenbeZo,ZenbeZoManager.ENEMY_HABITS_TALK_GHOST)	||
-						ZenbeZoManager.IsHavingHabit(zenbeZo,ZenbeZoManager.ENEMY_HABITS_TALK_GIANT)	||
-						ZenbeZoManager.IsHavingHabit(zenbeZo,ZenbeZoManager.ENEMY_HABITS_HANG_SMALL)	||
-						ZenbeZoManager.IsHavingHabit(zenbeZo,ZenbeZoManager.ENEMY_HABITS_HANG_BIG)	||
-						ZenbeZoManager.IsHavingHabit(zenbeZo,ZenbeZoManager.ENEMY_HABITS_CLOSE_BIG)	||
+			else if(	ZenbeZoManager.IsHavingHabit(zenbeZo,HABIT.NEAR_HUNTER)	||
+						ZenbeZoManager.IsHavingHabit(zenbeZo,HABIT.NEAR_TREE)	||
+						ZenbeZoManager.IsHavingHabit(zenbeZo,HABIT.NEAR_BUG)	||
+						ZenbeZoManager.IsHavingHabit(zenbeZo,HABIT.NEAR_OASIS)	||
+						ZenbeZoManager.IsHavingHabit(zenbeZo,HABIT.NEAR_KOUMOKUTEN)	||
+						ZenbeZoManager.IsHavingHabit(zenbeZo,HABIT.NEAR_TERRITORY)	||
+						ZenbeZoManager.IsHavingHabit(zenbeZo,HABIT.NEAR_BUTTERFLY)	||
+						ZenbeZoManager.IsHavingHabit(zenbeZo,HABIT.NEAR_MARMEID)	||
+						ZenbeZoManager.IsHavingHabit(zenbeZo,HABIT.NEAR_WATER)	||
+						ZenbeZoManager.IsHavingHabit(zenbeZo,HABIT.NEAR_SULFUR)	||
+						ZenbeZoManager.IsHavingHabit(zenbeZo,HABIT.BREAK_ROCK)	||
+						ZenbeZoManager.IsHavingHabit(zenbeZo,HABIT.BREAK_TREE)	||
 						ZenbeZoManager.IsHavingHabit(zenbeZo,0x4000000800000000UL)
 			)
 			{
@@ -635,7 +635,7 @@ namespace Unit
 			// 攻撃対象が猟師だったら
 			if(
 				unit != null
-			&&	unit.unitType == eUnitType.Hero
+			&&	unit.unitType == eUnitType.Hunter
 			)
 			{
 				HunterUnit		ht = (HunterUnit)unit;
@@ -710,18 +710,18 @@ namespace Unit
 			}
 
 			// 各特異能力
-			if(		ZenbeZoManager.IsHavingHabit( zenbeZo, ZenbeZoManager.ENEMY_HABITS_IMMUNE )	)
+			if(		ZenbeZoManager.IsHavingHabit( zenbeZo, HABIT.AIMED_NONE )	)
 			{
 				return;
 			}
 
-			// NEAR_MOVE takes priority over NEAR_BOTH. With NEAR_BOTH, an already frightened or
+			// AIMED_ANGRY takes priority over AIMED_VARIOUS. With AIMED_VARIOUS, an already frightened or
 			// angry unit keeps its state because ab stays None.
-			if( ZenbeZoManager.IsHavingHabit( zenbeZo, ZenbeZoManager.ENEMY_HABITS_NEAR_MOVE) )
+			if( ZenbeZoManager.IsHavingHabit( zenbeZo, HABIT.AIMED_ANGRY) )
 			{
 				ChangeAngry();
 			}
-			else if( ZenbeZoManager.IsHavingHabit( zenbeZo, ZenbeZoManager.ENEMY_HABITS_NEAR_BOTH)	)
+			else if( ZenbeZoManager.IsHavingHabit( zenbeZo, HABIT.AIMED_VARIOUS)	)
 			{
 				eAbnormal		ab = eAbnormal.None;
 
@@ -764,7 +764,7 @@ namespace Unit
 			}
 
 			// 各特異能力
-			if(		ZenbeZoManager.IsHavingHabit( zenbeZo, ZenbeZoManager.ENEMY_HABITS_IMMUNE )	)
+			if(		ZenbeZoManager.IsHavingHabit( zenbeZo, HABIT.AIMED_NONE )	)
 			{
 				ChangeNone();
 			}
@@ -773,11 +773,11 @@ namespace Unit
 				eAbnormal		ab = eAbnormal.None;
 
 				// 怒る
-				if(		ZenbeZoManager.IsHavingHabit( zenbeZo, ZenbeZoManager.ENEMY_HABITS_NEAR_MOVE )	)
+				if(		ZenbeZoManager.IsHavingHabit( zenbeZo, HABIT.AIMED_ANGRY )	)
 				{
 					ab = eAbnormal.Angry;
 				}
-				else if( ZenbeZoManager.IsHavingHabit( zenbeZo, ZenbeZoManager.ENEMY_HABITS_NEAR_BOTH )	)
+				else if( ZenbeZoManager.IsHavingHabit( zenbeZo, HABIT.AIMED_VARIOUS )	)
 				{
 					// 怖がってる、怒ってるは無視
 					if( !IsAbnormal(eAbnormal.Fear) && !IsAbnormal(eAbnormal.Angry) )
@@ -810,7 +810,7 @@ namespace Unit
 			if( unitList != null )
 			{
 				// 母象を興奮させる
-				if(		ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_HABITS_MOTHER) )
+				if(		ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.HELP_ELEPHANT) )
 				{
 					for( int i=0; i<unitList.Count; ++i )
 					{
@@ -824,7 +824,7 @@ namespace Unit
 				}
 
 				// 幼生体を興奮させる
-				if(		ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_HABITS_YOUNGER) )
+				if(		ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.HELP_DRAGON) )
 				{
 					for( int i=0; i<unitList.Count; ++i )
 					{
@@ -839,7 +839,7 @@ namespace Unit
 
 							if
 							(
-								ZenbeZoManager.IsHavingStyle(en.zenbeZo, ZenbeZoManager.ENEMY_HABITS_YOUNG)
+								ZenbeZoManager.IsHavingStyle(en.zenbeZo, STYLE.DRAGON)
 							&&	en.zenbeZo != ZenbeZoManager.GetEnemyID(eEnemy.ChildDragon)
 							)
 							{
@@ -850,7 +850,7 @@ namespace Unit
 				}
 
 				// 女神の下僕を興奮させる
-				if(		ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_HABITS_MAJESTY) )
+				if(		ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.HELP_SLAVE) )
 				{
 					for( int i=0; i<unitList.Count; ++i )
 					{
@@ -864,7 +864,7 @@ namespace Unit
 				}
 
 				// 女神を怖がらせる
-				if(		ZenbeZoManager.IsHavingStyle( zenbeZo, ZenbeZoManager.ENEMY_HABITS_GODS) )
+				if(		ZenbeZoManager.IsHavingStyle( zenbeZo, STYLE.TELEPATHY) )
 				{
 					for( int i=0; i<unitList.Count; ++i )
 					{
@@ -909,49 +909,49 @@ namespace Unit
 			// unit with no material style gets 0, and IsAppearShieldEffect is then false.
 			if
 			(
-				IsHavingStyle( ZenbeZoManager.ENEMY_STYLE_IRON )
+				IsHavingStyle( STYLE.PROTECT_8 )
 			)
 			{
 				def = 8;
 			}
 			else if(
-				IsHavingStyle( ZenbeZoManager.ENEMY_STYLE_GOLD )
+				IsHavingStyle( STYLE.PROTECT_7 )
 			)
 			{
 				def = 7;
 			}
 			else if(
-				IsHavingStyle( ZenbeZoManager.ENEMY_STYLE_SILVER )
+				IsHavingStyle( STYLE.PROTECT_6 )
 			)
 			{
 				def = 6;
 			}
 			else if(
-				IsHavingStyle( ZenbeZoManager.ENEMY_STYLE_CERAMIC )
+				IsHavingStyle( STYLE.PROTECT_5 )
 			)
 			{
 				def = 5;
 			}
 			else if(
-				IsHavingStyle( ZenbeZoManager.ENEMY_STYLE_GLASS )
+				IsHavingStyle( STYLE.PROTECT_4 )
 			)
 			{
 				def = 4;
 			}
 			else if(
-				IsHavingStyle( ZenbeZoManager.ENEMY_STYLE_WOOD )
+				IsHavingStyle( STYLE.PROTECT_3 )
 			)
 			{
 				def = 3;
 			}
 			else if(
-				IsHavingStyle( ZenbeZoManager.ENEMY_STYLE_PAPER )
+				IsHavingStyle( STYLE.PROTECT_2 )
 			)
 			{
 				def = 2;
 			}
 			else if(
-				IsHavingStyle( ZenbeZoManager.ENEMY_STYLE_SPONGE )
+				IsHavingStyle( STYLE.PROTECT_1 )
 			)
 			{
 				def = 1;
@@ -969,12 +969,12 @@ namespace Unit
 				def = 999;
 			}
 
-			// While SlingShotOK is set, only an attack with weapon type Empty gets through. BowOK
+			// While SlingShotOK is set, only an attack with weapon type SlingShot gets through. BowOK
 			// and GunOK likewise admit only the bow or the gun.
 			if
 			(
 				IsAbnormal(eAbnormal.SlingShotOK)
-			&&	atkWeaponType != eWeaponType.Empty
+			&&	atkWeaponType != eWeaponType.SlingShot
 			)
 			{
 				// 攻撃無効
@@ -1003,7 +1003,7 @@ namespace Unit
 
 			if
 			(
-				IsHavingStyle( ZenbeZoManager.ENEMY_STYLE_BARRIER_UNLUCKY )
+				IsHavingStyle( STYLE.BLACK_JACK )
 			)
 			{
 				// 攻撃無効
@@ -1020,7 +1020,7 @@ namespace Unit
 
 			if
 			(
-				IsHavingStyle( ZenbeZoManager.ENEMY_STYLE_BARRIER_WHITE_CAT )
+				IsHavingStyle( STYLE.ONMYO_BARRIER )
 			&&	fieldMngr.IsExistEnemy( eEnemy.Bat )
 			)
 			{
@@ -1056,7 +1056,7 @@ namespace Unit
 		}
 		public bool	IsGetMoonPower()
 		{
-			if( IsHavingStyle( ZenbeZoManager.ENEMY_STYLE_MOON_POWER ) )
+			if( IsHavingStyle( STYLE.MOON_POWER ) )
 			{
 				if( IsAbnormal(eAbnormal.MoonLight) )
 				{
@@ -1071,7 +1071,7 @@ namespace Unit
 		public bool	IsGetMoonDefence()
 		{
 			// The defence applies while MoonLight is absent, the reverse of IsGetMoonPower.
-			if( IsHavingStyle( ZenbeZoManager.ENEMY_STYLE_MOON_DEFFENCE ) )
+			if( IsHavingStyle( STYLE.MOON_CURSE ) )
 			{
 				if( !IsAbnormal(eAbnormal.MoonLight) )
 				{
@@ -1137,7 +1137,7 @@ namespace Unit
 		/// <summary>
 		/// 逃走エフェクトセット.
 		/// </summary>
-		public void	SetEscapeEffect( bool isAutoRelease )
+		public void	SetEscapeEffect( bool isAutoRelease = true )
 		{
 			// Auto-release runs first, so a finished "AR" effect frees the slot before the busy
 			// check below.
@@ -1196,7 +1196,7 @@ namespace Unit
 		/// <summary>
 		/// ワープエフェクトセット.
 		/// </summary>
-		public void	SetWarpEffect( bool isAutoRelease )
+		public void	SetWarpEffect( bool isAutoRelease = true )
 		{
 			CheckAutoRelease();
 
@@ -1244,7 +1244,7 @@ namespace Unit
 		/// <summary>
 		/// 迎撃エフェクトセット.
 		/// </summary>
-		public void	SetResistEffect( eExAttack exAttack, bool isAutoRelease )
+		public void	SetResistEffect( eExAttack exAttack, bool isAutoRelease = true )
 		{
 			CheckAutoRelease();
 
@@ -1292,7 +1292,7 @@ namespace Unit
 		/// <summary>
 		/// 素材エフェクトセット.
 		/// </summary>
-		public void	SetPrizeEffect( bool isAutoRelease )
+		public void	SetPrizeEffect( bool isAutoRelease = true )
 		{
 			CheckAutoRelease();
 
@@ -1388,7 +1388,7 @@ namespace Unit
 		/// <summary>
 		/// 登場エフェクトセット.
 		/// </summary>
-		public void	SetAppearEffect( Effect.AppearEffect.eAppearType type, bool isAutoRelease )
+		public void	SetAppearEffect( Effect.AppearEffect.eAppearType type, bool isAutoRelease = true )
 		{
 			CheckAutoRelease();
 
@@ -1436,7 +1436,7 @@ namespace Unit
 		/// <summary>
 		/// 投網エフェクトセット.
 		/// </summary>
-		public void	SetThrowNetEffect( bool isAutoRelease )
+		public void	SetThrowNetEffect( bool isAutoRelease = true )
 		{
 			CheckAutoRelease();
 
@@ -1637,7 +1637,7 @@ namespace Unit
 		/// </summary>
 		private bool	_IsAct_Warp()
 		{
-			if( !ZenbeZoManager.IsHavingHabit( zenbeZo, ZenbeZoManager.ENEMY_HABITS_WARP ) )
+			if( !ZenbeZoManager.IsHavingHabit( zenbeZo, HABIT.WARP ) )
 			{
 				return false;
 			}

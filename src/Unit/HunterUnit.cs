@@ -533,7 +533,7 @@ namespace Unit
 		 *	常に各ユニットで自前開放する定番(CheckAutoRelease)を確実に実行する
 		 */
 		//-------------------------------------------------
-		public void SetAttackEffect( Common.Define.eDir dir, bool isAutoRelease )
+		public void SetAttackEffect( Common.Define.eDir dir, bool isAutoRelease = true )
 		{
 			// Expired auto-release effects are cleared first, so a finished effect does not block
 			// the new one at the check below.

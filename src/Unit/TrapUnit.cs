@@ -140,7 +140,7 @@ namespace Unit
 		 *	常に各ユニットで自前開放する定番(CheckAutoRelease)を確実に実行する
 		 */
 		//-------------------------------------------------
-		public void SetDamageEffect( ushort trapID, bool isAutoRelease )
+		public void SetDamageEffect( ushort trapID, bool isAutoRelease = true )
 		{
 			// Auto-release runs first, so a finished effect of any trap kind frees the shared slot
 			// before the null check.
@@ -229,7 +229,7 @@ namespace Unit
 		/*! @brief 投擲エフェクト
 		 */
 		//-------------------------------------------------
-		public void SetThrowEffect( bool isAutoRelease )
+		public void SetThrowEffect( bool isAutoRelease = true )
 		{
 			this.CheckAutoRelease();
 

@@ -61,5 +61,6 @@ namespace Unit
 
 		//ステータス異常の数
 		StatusNum = Charge + 1,
+		Max = Num,
 	}
 }

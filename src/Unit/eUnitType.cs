@@ -13,6 +13,7 @@ namespace Unit
 		/// ハンター
 		/// </summary>
 		Hunter = 0,
+		Player = Hunter,
 
 		/// <summary>
 		/// 敵

@@ -226,7 +226,7 @@ public class ReviewPopUp : MonoBehaviour {
 				
                 Lib.Audio.GetClass().PlaySE("EatSE", Lib.Audio.eSEChannel.All, Lib.Audio.stOption.SEDefault(false));
                 // The review event flag is set before Save so that it is written in the same save.
-                Storage.ProcessManager.GetInstance().SetEventFlag(Storage.SaveLoad.eBitEvent.STARTPOP_REVIEW);
+                Storage.ProcessManager.GetInstance().SetEventFlag(Storage.ProcessManager.EVENT_REVIEW_OK);
 				Storage.SaveLoad.GetInstance().Save();
 				
                 m_Step = eStep.AnimWait;

@@ -160,7 +160,7 @@ public class ShopPopUp : PopUpBase {
 				_UpdateEmptyBag();
 				Storage.SaveLoad.GetInstance().Save();
 			}
-			else if(ret == CodeInput.eError.BodyFull) {
+			else if(ret == CodeInput.eError.Overflow) {
 				// 所持装備がいっぱい
 				string message = "\n特典アイテムを持ちきれません。\n装備やアイテムの整理をして\n再度お試しください。";
 				m_CodeCallback(message);
@@ -180,7 +180,7 @@ public class ShopPopUp : PopUpBase {
 	
 	/// <summary>
 	/// Shows the remaining equipment slots in List2, so the player can see room before redeeming
-	/// rewards that may fail with BodyFull.
+	/// rewards that may fail with Overflow.
 	/// </summary>
 	private void _UpdateEmptyBag() {
 		Label label = m_PopUp.transform.FindChild("PopUp/List2/Space").GetComponent<Label>();

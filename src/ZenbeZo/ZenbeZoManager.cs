@@ -12,6 +12,7 @@ namespace ZenbeZo{
 public class ZenbeZoManager : MonoBehaviour
 {
 	public const int RATE_MAX = 1000;
+	public const ushort NON_ITEM_ID = 0;
     /// <summary>
     /// ID layout, one nibble each: category, main area, sub area, start stage. For 0x5326 that is
     /// category 5, main area 3, sub area 2, start stage 6.
@@ -30,7 +31,7 @@ public class ZenbeZoManager : MonoBehaviour
     public const int MATERIAL_FOR_CART_MAX = 4;
 
 	/// <summary>
-	/// Bonuses added in GetExplain when a weapon carries Weak, HitPlus or EvaPlus.
+	/// Bonuses added in GetExplain when a weapon carries AtkPlus, HitPlus or EvaPlus.
 	/// </summary>
 	public const int ATK_PLUS_BONUS = 1;
 	public const int HIT_PLUS_BONUS = 2;
@@ -198,7 +199,7 @@ public class ZenbeZoManager : MonoBehaviour
             case eType.Weapon:
             {
                 stWeaponData data = GetWeaponData( zenbeZo );
-                if( data.type == eWeaponType.Stone ){
+                if( data.type == eWeaponType.SlingShot ){
                     explain = "石 ";
                 }else if( data.type == eWeaponType.Bow ){
                 	explain = "弓 ";
@@ -213,10 +214,10 @@ public class ZenbeZoManager : MonoBehaviour
                 bool add_skill_hit = false;
                 bool add_skill_eva = false;
                 for( int ii = 0; ii < WEAPON_SKILL_MAX; ii++ ){
-                    // Weak raises the shown attack by ATK_PLUS_BONUS; HitPlus and EvaPlus raise
+                    // AtkPlus raises the shown attack by ATK_PLUS_BONUS; HitPlus and EvaPlus raise
                     // hit and evasion the same way. A skill repeated across the WEAPON_SKILL_MAX
                     // slots adds its bonus once.
-                    if( data.skill[ii] == eSkill.Weak ){
+                    if( data.skill[ii] == eSkill.AtkPlus ){
                         add_skill_atk = true;
                     }else if( data.skill[ii] == eSkill.HitPlus ){
                         add_skill_hit = true;
@@ -232,7 +233,7 @@ public class ZenbeZoManager : MonoBehaviour
                 int atk = data.atk;
                 int add_atk = add_skill_atk ? ATK_PLUS_BONUS : 0;
                 // A stat is listed only when its total is positive, and the split is appended only
-                // when a skill bonus applied: atk 3 with Weak reads " 攻 +4(3+1)".
+                // when a skill bonus applied: atk 3 with AtkPlus reads " 攻 +4(3+1)".
                 if( atk + add_atk > 0 ){
                 	explain += " 攻 +" + ( atk + add_atk ).ToString();
                     if( add_skill_atk ){
@@ -959,7 +960,7 @@ public class ZenbeZoManager : MonoBehaviour
     public static string GetTamerSkillName(){ return "調教"; }
 
     public static string GetFoodSkillName( eFoodSkill skill ){
-        if( skill == eFoodSkill.Bake ){
+        if( skill == eFoodSkill.Grill ){
             return "焼く";
         }else if( skill == eFoodSkill.Boil ){
             return "煮る";

@@ -1,7 +1,4 @@
-using GUIResource;
-using Debuger;
 using ZenbeZo;
-using DC;
 
 
 namespace ZenbeZo

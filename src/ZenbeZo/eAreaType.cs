@@ -1,13 +1,7 @@
 using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
 using Microsoft.Win32;
-using Debuger;
-using ResultMenuSystem;
-using GameManagerSystem;
 using ZenbeZo;
-using DC;
-using GUIResource;
-using Field;
 
 
 

@@ -226,5 +226,6 @@ namespace ZenbeZo
 		/// Num is one past Jupiter. Jupiter matches eMaterial.CaptureEnd.
 		/// </summary>
 		Num,		//	ここまで
+		MAX = Num,
 	}
 }
