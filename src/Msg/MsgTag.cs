@@ -48,8 +48,8 @@ namespace Msg
 
 			// <hoge>に使われていない文字列と<Tag>に表示する文字列を取得しリスト化する
 			List<stTagSeparator>	seList	= new List<stTagSeparator>();
-			// Each pass consumes one text piece and the tag after it, so i advances twice inside
-			// the loop.
+			// Each pass consumes one text piece and the tag after it: i advances once inside the
+			// loop and once in the loop's own step.
 			for( int i=0; i < noTag.Length; i++ )
 			{
 				stTagSeparator	element;
@@ -64,7 +64,6 @@ namespace Msg
 					break;
 				}
 				element.tagStr	= "<" + noTag[i] + ">";
-				i++;
 				seList.Add(element);
 			}
 

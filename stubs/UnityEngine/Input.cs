@@ -63,15 +63,17 @@ namespace UnityEngine {
 
 	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
 
-	/// <summary>No on-screen keyboard here: not supported, never visible.</summary>
+	/// <summary>The on-screen keyboard: what is typed on it is the next line of the player's input
+	/// (Engine.In), read when it opens; it is then done at once and never stays visible. No line left: the text given.</summary>
 	public sealed class TouchScreenKeyboard {
 		public string text;
 		public bool done { get { return true; } }
-		public static bool isSupported { get { return false; } }
+		public static bool isSupported { get { return true; } }
 		public static bool visible { get { return false; } }
 		TouchScreenKeyboard(string text) { this.text = text; }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder) {
-			return new TouchScreenKeyboard(text);
+			string typed = (Engine.In ?? Console.In).ReadLine();
+			return new TouchScreenKeyboard(typed ?? text);
 		}
 	}
 }

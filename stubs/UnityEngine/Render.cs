@@ -8,9 +8,16 @@ namespace UnityEngine {
 	public abstract class Renderer: Component {
 		public bool enabled = true;
 		Material m_Material;
+		bool m_OwnMaterial;
+		/// <summary>As in the engine: reading it gives this renderer its own copy of an assigned (shared) material.</summary>
 		public Material material {
-			get { if(ReferenceEquals(m_Material, null)) m_Material = new Material(name); return m_Material; }
-			set { m_Material = value; }
+			get {
+				if(ReferenceEquals(m_Material, null)) m_Material = new Material(name);
+				else if(!m_OwnMaterial) m_Material = new Material(m_Material);
+				m_OwnMaterial = true;
+				return m_Material;
+			}
+			set { m_Material = value; m_OwnMaterial = false; }
 		}
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
@@ -43,6 +50,11 @@ namespace UnityEngine {
 		readonly Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
 		public Color color = Color.white;
 		public Material(string name) { this.name = name; }
+		public Material(Material source) {
+			name = source.name; color = source.color;
+			m_Offsets = new Dictionary<string, Vector2>(source.m_Offsets);
+			m_Scales = new Dictionary<string, Vector2>(source.m_Scales);
+		}
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Offsets[propertyName] = offset; }
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_Scales[propertyName] = scale; }
 	}

@@ -15,7 +15,9 @@ namespace UnityEngine {
 		internal Transform() {}
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-		public Vector3 localEulerAngles { get { return m_LocalEuler; } set { m_LocalEuler = value; } }
+		/// <summary>Read back as the engine does, each angle in [0, 360) (the engine keeps a rotation, not the angles set).</summary>
+		public Vector3 localEulerAngles { get { return new Vector3(Angle(m_LocalEuler.x), Angle(m_LocalEuler.y), Angle(m_LocalEuler.z)); } set { m_LocalEuler = value; } }
+		static float Angle(float a) { a %= 360f; return a < 0f ? a + 360f : a; }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
 		public Vector3 position {
