@@ -30,6 +30,7 @@ namespace WorldMap
 			Equip,
 			PetRoom,
 			World,
+			MysteryBox,
 			Door = 100,
 			DoorPrairie,
 			DoorForest,
@@ -141,6 +142,8 @@ namespace WorldMap
 			btn = gameObject.transform.FindChild("PetRoom").GetComponent<UI.Button>();
 			btn.pushedCallback = _ButtonCallback;
 			btn = gameObject.transform.FindChild("World").GetComponent<UI.Button>();
+			btn.pushedCallback = _ButtonCallback;
+			btn = gameObject.transform.FindChild("MysteryBox").GetComponent<UI.Button>();
 			btn.pushedCallback = _ButtonCallback;
 			for(ZenbeZo.eStageType type = ZenbeZo.eStageType.Prairie; type < ZenbeZo.eStageType.Num; type++)
 			{
@@ -293,11 +296,21 @@ namespace WorldMap
 						_GoNextScene("PetMain");
 					}
 					break;
-				case eButton.World:		// ワールド切り替え
+				case eButton.World:		// ワールド切り替え(第二部でも平原・浜辺の奥地を狩るため最初のワールドへ戻れる)
 					if(Storage.ProcessManager.GetInstance().process >= Storage.ProcessManager.eProcess.MainStory2)
 					{
 						Lib.Audio.GetClass().PlaySE("DecideSE", Lib.Audio.eSEChannel.All, Lib.Audio.stOption.SEDefault(false));
 						m_NowWorld = (m_NowWorld == eWorld.Main) ? eWorld.Main2nd : eWorld.Main;
+						_CheckWorldDisplay();
+					}
+					break;
+				case eButton.MysteryBox:	// 第一部クリア後の謎の箱で第二部へ進む
+					if(Storage.ProcessManager.GetInstance().process == Storage.ProcessManager.eProcess.MainStory1Clear)
+					{
+						Lib.Audio.GetClass().PlaySE("OpenSE", Lib.Audio.eSEChannel.All, Lib.Audio.stOption.SEDefault(false));
+						Storage.ProcessManager.GetInstance().Advance();
+						Storage.SaveLoad.GetInstance().Save();
+						m_NowWorld = eWorld.Main2nd;
 						_CheckWorldDisplay();
 					}
 					break;
@@ -382,14 +395,11 @@ namespace WorldMap
 		{
 			if(msg == "News")
 			{
+				// 最新のお知らせ(配信が無ければ何も出さない)
 				int newsID = NC.InfoPopup.NewsData.list.Count - 1;
 				if(newsID >= 0)
 				{
 					m_NewsBoard.Generate(newsID, NC.InfoPopup.NewsData.list[newsID]);
-				}
-				else
-				{
-					m_Alert.Generate(Alert.AlertPopUp.eType.OK, "\n現在お知らせはありません。");
 				}
 			}
 			else if(msg == "Library")
@@ -435,18 +445,17 @@ namespace WorldMap
 			for(ZenbeZo.eStageType type = ZenbeZo.eStageType.Prairie; type < ZenbeZo.eStageType.Num; type++)
 			{
 				UI.Button door = gameObject.transform.FindChild("Door").FindChild(type.ToString()).GetComponent<UI.Button>();
-				bool isOpen = _IsDoorOpen(type);
-				door.visible = isOpen;
-				door.touchable = isOpen;
+				door.touchable = _IsDoorOpen(type);
 			}
 
 			UI.Button petRoom = gameObject.transform.FindChild("PetRoom").GetComponent<UI.Button>();
-			petRoom.visible = Storage.ProcessManager.GetInstance().IsPetRoomReleased();
-			petRoom.touchable = petRoom.visible;
+			petRoom.touchable = Storage.ProcessManager.GetInstance().IsPetRoomReleased();
 
 			UI.Button world = gameObject.transform.FindChild("World").GetComponent<UI.Button>();
-			world.visible = (Storage.ProcessManager.GetInstance().process >= Storage.ProcessManager.eProcess.MainStory2);
-			world.touchable = world.visible;
+			world.touchable = (Storage.ProcessManager.GetInstance().process >= Storage.ProcessManager.eProcess.MainStory2);
+
+			UI.Button mysteryBox = gameObject.transform.FindChild("MysteryBox").GetComponent<UI.Button>();
+			mysteryBox.touchable = (Storage.ProcessManager.GetInstance().process == Storage.ProcessManager.eProcess.MainStory1Clear);
 		}
 
 		// 新着マーク(図鑑の新しいページ, 未読のお知らせ)
