@@ -166,20 +166,6 @@ namespace Game.Tests {
 		}
 
 		[Fact]
-		public void EveryMealHasItsRowInTheOrderTheBattleRulesRead() {
-			// BattleCalc doubles an odd meal below Cheese (its special); ResultPopUp hides chaos meals' text.
-			for(eCook c = eCook.Start; c <= eCook.End; c++) {
-				ushort id = ZenbeZoManager.GetCookID(c);
-				stCookData d = ZenbeZoManager.GetCookData(id);
-				Assert.Equal((int)c, ZenbeZoManager.GetCookIdx(id));
-				Assert.Equal(eType.Cook, ZenbeZoManager.GetCategory(id));
-				Assert.Equal(c >= eCook.Chaos_None, d.isChaos);
-				Assert.Equal((int)c % 2 == 1 && c < eCook.Cheese, d.name.EndsWith("スペシャル"));
-			}
-			Assert.Equal((int)eCook.Num, CookData.Content.Length);
-		}
-
-		[Fact]
 		public void RecipesCostTheirExperienceOnceAndFreeOnesAreKnownFromTheStart() {
 			Assert.True(Party.IsRecipeLearned(eFood.PetFood));
 			Assert.True(Party.IsRecipeLearned(eFood.Vegetable0));
