@@ -10,6 +10,7 @@ namespace Hunting
     private const string INFINITY_TEXT = "∞";   // 石・ピッケルの所持数表示
 
     private HuntingScene m_Scene;
+    private System.Collections.Generic.List<GameObject> m_AddEffects = new System.Collections.Generic.List<GameObject>(); // 食料・お金の加算表示
 
     /// <summary>
     /// 初期化
@@ -17,6 +18,18 @@ namespace Hunting
     public void Init(HuntingScene scene)
     {
       m_Scene = scene;
+    }
+
+    /// <summary>
+    /// 更新：表示し終えた加算表示を消す
+    /// </summary>
+    public void Update()
+    {
+      m_AddEffects.RemoveAll(obj => {
+        if( obj.GetComponent<Effect.AddWindowEffect>().IsAnimating() ){ return false; }
+        Destroy(obj);
+        return true;
+      });
     }
 
     /// <summary>
@@ -72,8 +85,10 @@ namespace Hunting
     public void ChangeMoney(int rate)
     {
       Storage.ItemStorage itemStrg = Storage.ItemStorage.GetInstance();
-      int add = itemStrg.GetMoney() * rate / 100;
+      int money = itemStrg.GetMoney();
+      int add = money * rate / 100;
       itemStrg.EarnMoney(add);
+      _AddWindowEffect(Effect.AddWindowEffect.eDispType.Money, "Money", itemStrg.GetMoney() - money);
       Refresh();
     }
 
@@ -82,9 +97,26 @@ namespace Hunting
     /// </summary>
     public void ChangeRestFood(int num)
     {
+      int food = DataCenter.GetInstance().restFood;
       DataCenter.GetInstance().AddFood(num);
+      _AddWindowEffect(Effect.AddWindowEffect.eDispType.Food, "Food", DataCenter.GetInstance().restFood - food);
       Refresh();
       RefreshMsgWindow();
+    }
+
+    /// <summary>
+    /// 食料・お金の欄に増減を表示する（増減が無ければ出さない）
+    /// </summary>
+    private void _AddWindowEffect(Effect.AddWindowEffect.eDispType type, string field, int value)
+    {
+      GameObject obj = new GameObject("AR AddWindow");
+      Vector3 pos = m_Scene.gameObject.transform.FindChild(field).position;
+      if( obj.AddComponent<Effect.AddWindowEffect>().Ready(type, new Vector2(pos.x, pos.y), value) ){
+        m_AddEffects.Add(obj);
+      }
+      else{
+        Destroy(obj);
+      }
     }
 
     /// <summary>

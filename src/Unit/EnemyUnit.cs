@@ -330,6 +330,9 @@ namespace Unit
 
 			// セットしたので反映
 			_RefreshDraw();
+
+			// 出会った獲物を図鑑に載せる(化けている獲物は正体を見せた時)
+			if( ! ChkFlag( FLAG_TRANSFORM ) ) { Library.GetInstance().Encounter( zenbeZo ); }
 		}
 		//----------------------------------------------------------------
 		// 以下は外部トリガー
@@ -686,6 +689,7 @@ namespace Unit
 				SetStateEffect( true );
 
 				ResFlag( FLAG_TRANSFORM );
+				Library.GetInstance().Encounter( zenbeZo );
 			}
 		}
 		//----------------------------------------------------------------

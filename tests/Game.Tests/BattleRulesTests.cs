@@ -80,6 +80,21 @@ namespace Game.Tests {
 		}
 
 		[Fact]
+		public void MoneyAndFoodChangesShowTheirAmountBesideTheirFieldThenGo() {
+			StartHunt(eStage.PrairieA_1, true);
+			Storage.ItemStorage.GetInstance().SetMoney(100);
+			Hunt.statusWindow.ChangeMoney(-10);
+			Assert.Equal(90, Storage.ItemStorage.GetInstance().GetMoney());
+			Engine.Frames(90);
+			Assert.Equal("-10", Find<UI.Label>("AddMoneyEffect/Value/Text").text);
+			Hunt.statusWindow.ChangeRestFood(0);
+			Assert.Null(Engine.FindObject("AddFoodEffect"));	// no change, nothing shown
+			Engine.Frames(300);
+			Assert.Null(Engine.FindObject("AddMoneyEffect"));
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
 		public void TrapsNetsPrizesAndBoxesFollowTheEnemyData() {
 			StartHunt(eStage.TutorialA_1, false);
 			EnemyUnit rabbit = All<EnemyUnit>().Single();

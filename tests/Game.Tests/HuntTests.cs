@@ -103,6 +103,7 @@ namespace Game.Tests {
 			WaitSelect();
 			Assert.Equal(2, All<HunterUnit>().Count());
 			Assert.NotEmpty(All<EnemyUnit>());
+			Assert.All(All<EnemyUnit>(), e => Assert.True(Storage.Library.GetInstance().IsLibraryOn(e.zenbeZo)));	// met: in the library
 
 			// Turns: attack where a hunter has a target, otherwise move toward the first enemy.
 			for(int turn = 0; turn < 60 && Phase == "Select"; turn++) {
