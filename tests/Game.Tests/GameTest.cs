@@ -27,11 +27,14 @@ namespace Game.Tests {
 			if(Directory.Exists(FilesDir)) Directory.Delete(FilesDir, true);
 		}
 
-		/// <summary>Forgets the game's singletons, as a new start of the program would.</summary>
+		/// <summary>Forgets the game's singletons and static state (a scene's start stage, world, ...), as a new
+		/// start of the program would: every static field gets its initial value again.</summary>
 		protected static void ResetSingletons() {
 			foreach(Type t in typeof(Scene.SceneBase).Assembly.GetTypes()) {
+				if(t.ContainsGenericParameters) continue;
 				FieldInfo f = t.GetField("m_Instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
-				if(f != null && !t.ContainsGenericParameters) f.SetValue(null, null);
+				if(f != null) f.SetValue(null, null);
+				if(t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
 			}
 		}
 
