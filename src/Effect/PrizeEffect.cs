@@ -92,16 +92,25 @@ public class PrizeEffect : EffectBase {
 		// Rejects IDs that are not material IDs before anything is created or played.
 		if ( ZenbeZo.ZenbeZoManager.IsCorrectID(prizeID, eType.Material) == false ) { return false; }
 
+		ZenbeZo.stMaterialData md = ZenbeZo.ZenbeZoManager.GetMaterialData(prizeID);
+		string	filename = GetPrizeEffectFileName(md.type);
+		string	spritename = GetPrizeEffectSpriteName(md.type);
+		_Raise(enemy, "PrizeEffect", filename, spritename);
+				
+		return true;
+	}
+
+	//---------------------------------------------------
+	// 敵の位置から絵を浮かび上がらせる（宝箱も同じ動き）
+	//---------------------------------------------------
+	protected void _Raise( Unit.EnemyUnit enemy, string prefabName, string filename, string spritename ){
 		// パーティクル作成
-        m_DrawObj = Instantiate(Resources.Load("Hunting/Effect/Prefabs/PrizeEffect")) as GameObject;
-		m_DrawObj.name = "PrizeEffect";
+        m_DrawObj = Instantiate(Resources.Load("Hunting/Effect/Prefabs/" + prefabName)) as GameObject;
+		m_DrawObj.name = prefabName;
         m_DrawObj.transform.parent = transform;
         
 		// アニメーション
 		SpriteRend rend = m_DrawObj.transform.FindChild("Get").GetComponent<SpriteRend>();
-		ZenbeZo.stMaterialData md = ZenbeZo.ZenbeZoManager.GetMaterialData(prizeID);
-		string	filename = GetPrizeEffectFileName(md.type);
-		string	spritename = GetPrizeEffectSpriteName(md.type);
 		rend.LoadMultiple(filename, spritename, -1);
 
 		// 位置調整
@@ -117,8 +126,6 @@ public class PrizeEffect : EffectBase {
 		// ステップ開始
 		Audio.GetClass().PlaySE("PrizeSE", Audio.eSEChannel.All, Audio.stOption.SEDefault(false));
 		m_Step = eStep.Raise;
-				
-		return true;
 	}
 
 	//---------------------------------------------------
