@@ -427,7 +427,7 @@ namespace Effect
         IsStyleStone = true;
       }
 
-      // Some traps have no body flash; AcidPool skips it only for enemies with the Stone style.
+      // Some traps have no body flash; AcidPool skips it only for enemies with the RESIST_ACID style.
       bool IsDefaultEffect = true;
       if (trapID == ZenbeZo.ZenbeZoManager.GetTrapID(ZenbeZo.eTrap.Mad))
       {
@@ -517,7 +517,7 @@ namespace Effect
       } else if( trapID == ZenbeZo.ZenbeZoManager.GetTrapID( ZenbeZo.eTrap.SummonTerritory ) ) {
         Lib.Audio.GetClass().PlaySE( "SummonSE", Lib.Audio.eSEChannel.All, Lib.Audio.stOption.SEDefault( false ) );
       } else if( trapID == ZenbeZo.ZenbeZoManager.GetTrapID( ZenbeZo.eTrap.MoonLight ) ) {
-        // Moonlight makes a sound only for enemies with the BloodType or Vampire style.
+        // Moonlight makes a sound only for enemies with the MOON_POWER or MOON_CURSE style.
         if( unit.unitType == Unit.eUnitType.Enemy ) {
           Unit.EnemyUnit enemy = (Unit.EnemyUnit)unit;
           if( enemy.IsHavingStyle( ZenbeZo.STYLE.MOON_POWER ) || enemy.IsHavingStyle( ZenbeZo.STYLE.MOON_CURSE ) ) {

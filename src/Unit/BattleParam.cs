@@ -299,7 +299,7 @@ namespace Unit
         /// </summary>
         public void RecoveryStatus( bool isAboutExtacy )
         {
-            // Clears every ailment entry, including those beyond InBattleMax.
+            // Clears every ailment entry, including those beyond StatusNum.
             this.ClrStatus();
             if( isAboutExtacy == true ){
                 this.extacy = 0;        //基本的には戦闘終了後以外に呼び出さない.
@@ -312,7 +312,7 @@ namespace Unit
         /// </summary>
         public bool IsHealth()
         {
-            // Only entries below InBattleMax count; entries from there up to Max do not make a
+            // Only entries below StatusNum count; entries from there up to Max do not make a
             // unit unhealthy.
             for( int ii = 0; ii < (int)eAbnormal.StatusNum; ii++ ){
                 if( this.m_Abnormal[ii] > 0 ){

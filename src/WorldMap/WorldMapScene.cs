@@ -151,6 +151,8 @@ namespace WorldMap
 				btn.pushedCallback = _ButtonCallback;
 			}
 
+			Storage.SaveLoad.GetInstance().Save();
+
 			Storage.ProcessManager.eProcess process = Storage.ProcessManager.GetInstance().process;
 
 			// タイトルからは進行中のストーリーのマップを表示
@@ -310,8 +312,8 @@ namespace WorldMap
 						Lib.Audio.GetClass().PlaySE("OpenSE", Lib.Audio.eSEChannel.All, Lib.Audio.stOption.SEDefault(false));
 						Storage.ProcessManager.GetInstance().Advance();
 						Storage.SaveLoad.GetInstance().Save();
-						m_NowWorld = eWorld.Main2nd;
-						_CheckWorldDisplay();
+						Demo.DemoScene.SetDemoType(Demo.eDemoType.Opening2);
+						_GoNextScene("Demo");
 					}
 					break;
 				case eButton.DoorPrairie:	// 狩場の扉

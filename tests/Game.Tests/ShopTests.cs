@@ -169,6 +169,13 @@ namespace Game.Tests {
 			Assert.Equal("1005", Text("RecycleShop/Money/Value"));
 			Press(Alert + "OK PopUp/OK Button", 0);
 			BackToWorldMap();
+			// the world map saved the sale: a new start of the program finds it
+			ResetSingletons();
+			Load("Title");
+			Press("Start", 0, 60);
+			Assert.Equal("WorldMap", Scene);
+			Assert.Equal(1005, St.GetMoney());
+			Assert.Equal(1, St.GetStackItemNum(Mat(eMaterial.Carrot)));
 		}
 
 		[Fact]

@@ -68,10 +68,14 @@ namespace Game.Tests {
 			MakeSave(2);
 			EnterFromTitle();
 			Assert.False(Touchable("World"));
-			Press("MysteryBox", 5);
+			Press("MysteryBox", 5, 60);
+			Assert.Equal("Demo", Scene);
 			Assert.Equal(ProcessManager.eProcess.MainStory2, ProcessManager.GetInstance().process);
-			ProcessManager.GetInstance().UpdateStageRecord(ZenbeZoManager.GetStageID(eStage.PrairieA_Boss));
+			Press("Skip", 1);
+			Press("YesNo PopUp/Yes Button", 0, 60);
+			Assert.Equal("WorldMap", Scene);
 			Assert.True(Touchable("Door/YokaiTemple"));
+			ProcessManager.GetInstance().UpdateStageRecord(ZenbeZoManager.GetStageID(eStage.PrairieA_Boss));
 			Assert.False(Touchable("Door/Prairie"));
 			Press("World", 4);
 			Assert.True(Touchable("Door/Prairie"));
