@@ -129,7 +129,8 @@ namespace Hunting
 		// 攻撃
 		//===========================
 		/// <summary>
-		/// Rolls every blow of one attack. Nothing is changed until ExeAttack.
+		/// Rolls every blow of one attack. Nothing is changed until ExeAttack. In the tutorial a
+		/// hunter's shot is not rolled: it kills a caught prey and misses one that is free.
 		/// </summary>
 		public static stAtkResult CalcAttack(FieldManager fieldMngr, BattleUnit attacker, BattleUnit defender, eExAttack exAtk)
 		{
@@ -147,6 +148,16 @@ namespace Hunting
 				ret.attackNum = 3;
 			else if(exAtk == eExAttack.WAttack || _IsSkill(attacker, eSkill.WAttack))
 				ret.attackNum = 2;
+
+			// チュートリアルは会話の通り: 捕縛した獲物には当たって仕留め, 捕縛していない獲物には当たらない(怯えて逃げる)
+			if(attacker.unitType == eUnitType.Hunter && Tutorial.TutorialManager.GetClass().IsTutorial())
+			{
+				bool isCatched = defender.IsCatched(Common.Define.eDir.None);
+				ret.attackNum = 1;
+				ret.result[0] = isCatched ? eAtkResult.Hit : eAtkResult.Miss;
+				ret.damage[0] = isCatched ? defender.param.hp : 0;
+				return ret;
+			}
 
 			// 狩人の追加効果
 			if(attacker.unitType == eUnitType.Hunter)
@@ -502,13 +513,16 @@ namespace Hunting
 		//===========================
 		/// <summary>
 		/// A captured enemy gives its capture material; otherwise the normal or rare material by
-		/// their rates, and meat for the rest. Greed keeps only the normal (cash) material.
+		/// their rates, and meat for the rest (always meat in the tutorial, as its talk tells).
+		/// Greed keeps only the normal (cash) material.
 		/// </summary>
 		public static ushort CalcGetPrize(HunterUnit attacker, ushort zenbeZo, bool isCaptured)
 		{
 			stEnemyData data = ZenbeZoManager.GetEnemyData(zenbeZo);
 			if(isCaptured && data.capture != eMaterial.None)
 				return ZenbeZoManager.GetMaterialID(data.capture);
+			if(Tutorial.TutorialManager.GetClass().IsTutorial())
+				return ZenbeZoManager.GetMaterialID(eMaterial.Meat);
 
 			eMaterial mat = eMaterial.Meat;
 			int rand = Lib.Calc.GetRand(ZenbeZoManager.RATE_MAX);

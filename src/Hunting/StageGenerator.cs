@@ -60,6 +60,13 @@ namespace Hunting
 					_AddUnit( setList[i].zenbeZo, setList[i].squareX, setList[i].squareY );
 				}
 			}
+			// チュートリアル：襲ってくる獲物は他の獲物の後に動く（追い払われた獲物が先に逃げ、独りになった獲物も逃げ出す）
+			if( Tutorial.TutorialManager.GetClass().IsTutorial() )
+			{
+				List<Unit.UnitBase> active = dc.unitSetList.FindAll( unit => ZenbeZo.ZenbeZoManager.IsHavingHabit( unit.zenbeZo, ZenbeZo.HABIT.ACTIVE ) );
+				dc.unitSetList.RemoveAll( active.Contains );
+				dc.unitSetList.AddRange( active );
+			}
 
 			// たからチャンス：獲物の内の一匹が宝箱を持っている
 			List<Unit.EnemyUnit> enemyList = _GetEnemyList();

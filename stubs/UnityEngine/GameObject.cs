@@ -89,7 +89,15 @@ namespace UnityEngine {
 	}
 
 	public class Behaviour: Component {
-		public bool enabled = true;
+		static long s_Order;
+		bool m_Enabled = true;
+		/// <summary>When it was made or last enabled (Physics2D.OverlapPoint: of equal z, the latest wins).</summary>
+		internal long m_EnabledOrder = ++s_Order;
+
+		public bool enabled {
+			get { return m_Enabled; }
+			set { if(value && !m_Enabled) m_EnabledOrder = ++s_Order; m_Enabled = value; }
+		}
 	}
 
 	public class MonoBehaviour: Behaviour {

@@ -44,7 +44,7 @@ namespace UnityEngine {
 
 	public static class Physics2D {
 		/// <summary>The enabled collider of an active object over the point; of several, the nearest to the
-		/// camera (lowest z), and of equal z the one made last.</summary>
+		/// camera (lowest z), and of equal z the one made or enabled last (a marker shown over a unit).</summary>
 		public static Collider2D OverlapPoint(Vector2 point) {
 			Collider2D best = null;
 			float bestZ = 0;
@@ -54,7 +54,7 @@ namespace UnityEngine {
 					Collider2D col = c as Collider2D;
 					if(col == null || col.m_Destroyed || !col.enabled || !col.OverlapPoint(point)) continue;
 					float z = go.transform.position.z;
-					if(ReferenceEquals(best, null) || z <= bestZ) { best = col; bestZ = z; }
+					if(ReferenceEquals(best, null) || z < bestZ || (z == bestZ && col.m_EnabledOrder > best.m_EnabledOrder)) { best = col; bestZ = z; }
 				}
 			}
 			return best;

@@ -37,9 +37,9 @@ namespace Game.Tests {
 
 		[Fact]
 		public void AttackRollsHitsCriticalsAndDamageAndRecoveryIsBoundedByMaxHP() {
-			StartHunt(eStage.TutorialA_1, false);
+			StartHunt(eStage.PrairieA_1, true);	// out of the tutorial, whose shots are not rolled
 			HunterUnit a = Hunter(eHunter.TutorialA);
-			EnemyUnit rabbit = All<EnemyUnit>().Single();
+			EnemyUnit rabbit = All<EnemyUnit>().First();
 			int def = rabbit.GetDefencePoint(Field, a.weaponType);
 
 			// A sleeping defender cannot dodge: every blow lands, a hit does atk - def, a critical atk x 2.
@@ -96,8 +96,8 @@ namespace Game.Tests {
 
 		[Fact]
 		public void TrapsNetsPrizesAndBoxesFollowTheEnemyData() {
-			StartHunt(eStage.TutorialA_1, false);
-			EnemyUnit rabbit = All<EnemyUnit>().Single();
+			StartHunt(eStage.PrairieA_1, true);
+			EnemyUnit rabbit = All<EnemyUnit>().First();
 			stEnemyData data = ZenbeZoManager.GetEnemyData(rabbit.zenbeZo);
 
 			// A sleeper is always caught; moonlight holds only the moon's children.

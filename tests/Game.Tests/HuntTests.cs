@@ -14,7 +14,8 @@ namespace Game.Tests {
 		static List<UnitBase> Units { get { return DataCenter.GetInstance().unitSetList; } }
 		static IEnumerable<T> All<T>() where T : UnitBase { return Units.OfType<T>().Where(u => u != null); }
 
-		static HunterUnit HunterA() { return All<HunterUnit>().First(h => h.zenbeZo == ZenbeZo.ZenbeZoManager.GetHunterID(ZenbeZo.eHunter.TutorialA)); }
+		static HunterUnit HunterA() { return Hunter(ZenbeZo.eHunter.TutorialA); }
+		static HunterUnit Hunter(ZenbeZo.eHunter hunter) { return All<HunterUnit>().First(h => h.zenbeZo == ZenbeZo.ZenbeZoManager.GetHunterID(hunter)); }
 
 		static string Phase { get { return typeof(HuntingScene).GetField("m_Phase", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Hunt).ToString(); } }
 
@@ -31,6 +32,23 @@ namespace Game.Tests {
 			float dx = dir == Define.eDir.Right ? 20 : dir == Define.eDir.Left ? -20 : 0;
 			float dy = dir == Define.eDir.Up ? 20 : dir == Define.eDir.Down ? -20 : 0;
 			Engine.Drag(30, 50, 30 + dx, 50 + dy);
+		}
+
+		/// <summary>One turn as the tutorial's guide asks: the two hunters' acts (None: left as they are), then the swipe.</summary>
+		static void Order(HunterUnit.eAct actA, HunterUnit.eAct actB, Define.eDir dir) {
+			if(actA != HunterUnit.eAct.None) SetAct(Hunter(ZenbeZo.eHunter.TutorialA), actA);
+			if(actB != HunterUnit.eAct.None) SetAct(Hunter(ZenbeZo.eHunter.TutorialB), actB);
+			Swipe(dir);
+			Engine.Frames(10);
+			WaitSelect();
+		}
+
+		/// <summary>The result of a cleared floor, once it has opened: Next, to the next floor's first turn.</summary>
+		static void NextFloor() {
+			for(int i = 0; i < 600 && Engine.FindObject("Result(Clone)/PopUp/Next Button") == null; i++) Engine.Frame();
+			Engine.Frames(200);
+			Press("Result(Clone)/PopUp/Next Button", 0, 200);
+			WaitSelect();
 		}
 
 		/// <summary>Runs frames until the player's turn (or the end), tapping through the tutorial's talk.</summary>
@@ -80,6 +98,29 @@ namespace Game.Tests {
 			WaitSelect();
 			Assert.Equal(Tutorial.eTutorialStep.Clear1, Tut.step);
 			Assert.Equal("End", Phase);
+			ushort rabbit = ZenbeZo.ZenbeZoManager.GetEnemyID(ZenbeZo.eEnemy.RiceRabbit);
+			Assert.Equal(0, Storage.Library.GetInstance().GetEnemyLib(rabbit).beatNum);	// it fled, as the talk tells
+
+			// 2F as the guide asks: the left hunter up (it holds the rabbit), the right one up, its shot: a kill, meat to the food store.
+			NextFloor();
+			Assert.Equal(Tutorial.eTutorialStep.Step2_1, Tut.step);
+			Order(HunterUnit.eAct.Move, HunterUnit.eAct.None, Define.eDir.Up);
+			Order(HunterUnit.eAct.Wait, HunterUnit.eAct.Move, Define.eDir.Up);
+			int food = DataCenter.GetInstance().restFood;
+			Order(HunterUnit.eAct.Wait, HunterUnit.eAct.Attack, Define.eDir.Left);
+			Assert.Equal(Tutorial.eTutorialStep.Clear2, Tut.step);
+			Assert.Equal(1, Storage.Library.GetInstance().GetEnemyLib(rabbit).beatNum);
+			Assert.True(DataCenter.GetInstance().restFood > food);
+
+			// 3F: the pickaxe's marker over the rock takes the tap (not the rock's own square), and the rock breaks.
+			NextFloor();
+			Press("Item01", (int)ZenbeZo.eItem.Pecker);
+			Vector3 rock = All<TrapUnit>().Single().GetCollider().transform.position;
+			Engine.Tap(rock.x, rock.y);
+			Engine.Frames(10);
+			WaitSelect();
+			Assert.Equal(Tutorial.eTutorialStep.Step3_2, Tut.step);
+			Assert.Empty(All<TrapUnit>());
 			Assert.Empty(Engine.Errors);
 
 			// A normal stage: the world map's door, the first area, with the party the tutorial leaves.
