@@ -280,9 +280,10 @@ namespace Hunting
 						// another screen or call Generate again, never finds the old popup or the
 						// Generate/Eated flags still set. m_Next is read before it is reset to
 						// None.
-						m_SelectedCallback(m_Next);	// この先があるので、削除してからコールバック
+						eNext next = m_Next;
 						m_Next = eNext.None;
 						m_Step = eStep.None;
+						m_SelectedCallback(next);	// この先があるので、削除してからコールバック
 					}
 				}
 				break;
