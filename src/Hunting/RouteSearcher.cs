@@ -956,7 +956,11 @@ namespace Hunting
                             for (int i = 0; i < dstList.Count; i++)
                             {
                                 int id = FieldManager.GetSquareID(dstList[i].x, dstList[i].y);
-                                Unit.HunterUnit hunter = (Unit.HunterUnit)zocMap[id];
+                                Unit.HunterUnit hunter = zocMap[id] as Unit.HunterUnit ?? _GetAroundHunter(unitMap, dstList[i]);
+                                if (hunter == null)
+                                {
+                                    continue;
+                                }
                                 if (target == null
                                     || hunter.param.hp < target.param.hp
                                     || (hunter.param.hp == target.param.hp && minCost > movRetCost[id]))
@@ -977,7 +981,11 @@ namespace Hunting
                             for (int i = 0; i < dstList.Count; i++)
                             {
                                 int id = FieldManager.GetSquareID(dstList[i].x, dstList[i].y);
-                                Unit.HunterUnit hunter = (Unit.HunterUnit)zocMap[id];
+                                Unit.HunterUnit hunter = zocMap[id] as Unit.HunterUnit ?? _GetAroundHunter(unitMap, dstList[i]);
+                                if (hunter == null)
+                                {
+                                    continue;
+                                }
                                 bool isTargetMoonLight = target != null && target.IsAbnormal(Unit.eAbnormal.MoonLight);
                                 bool isHunterMoonLight = hunter.IsAbnormal(Unit.eAbnormal.MoonLight);
                                 if (target == null
@@ -1042,6 +1050,20 @@ namespace Hunting
                     dstList.Add(aroundPos);
                 }
             }
+        }
+
+        // First hunter next to pos, in up, down, left, right order, or null.
+        static Unit.HunterUnit _GetAroundHunter(Unit.UnitBase[] unitMap, FieldManager.stSquarePos pos)
+        {
+            foreach (FieldManager.stSquarePos aroundPos in _GetAroundSquares(pos))
+            {
+                int id = FieldManager.GetSquareID(aroundPos);
+                if (id >= 0 && unitMap[id] != null && unitMap[id].unitType == Unit.eUnitType.Hunter)
+                {
+                    return (Unit.HunterUnit)unitMap[id];
+                }
+            }
+            return null;
         }
 
         // isRideOn: the enemy wants to stand on the target rather than next to it.

@@ -162,6 +162,12 @@ namespace Game.Tests {
 			a.MoveTo(2, 5);
 			p = RouteSearcher.SearchAtkTarget_Hunter(Field, a, Define.eDir.Up, true);
 			Assert.Equal(2, p.x); Assert.Equal(0, p.y);		// the rabbit, straight up
+			// A creature that preys on the weakest hunter, already beside the weaker one, stays where it is.
+			EnemyUnit namahage = All<EnemyUnit>().First();
+			namahage.Init(ZenbeZoManager.GetEnemyID(eEnemy.Namahage), b.squareX, b.squareY - 1);
+			BattleCalc.CalcRecovery(b, -3, BattleCalc.eSource.Else);
+			p = RouteSearcher.SearchMovPos_Enemy(Field, namahage, RouteSearcher.eEnMoveReason.Prey);
+			Assert.Equal(b.squareX, p.x); Assert.Equal(b.squareY - 1, p.y);
 			Assert.Empty(Engine.Errors);
 		}
 
