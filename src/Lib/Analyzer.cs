@@ -43,11 +43,14 @@ namespace Lib {
         }
 
         /// <summary>
-        /// Session control hits; "sc" start or end goes out with the default hit type.
+        /// Session control hits; "sc" start or end goes out as an event hit.
         /// </summary>
         public void TrackingStart(){
             WWWForm param=new WWWForm();
             this._AddDefaultFields(ref param);
+            param.AddField("t","event");
+            param.AddField("ec","session");
+            param.AddField("ea","start");
             param.AddField("sc","start");
             this._MakeRequest(param);
             Debug.Log("GoogleAnalytics:送信開始");
@@ -56,6 +59,9 @@ namespace Lib {
         public void TrackingEnd(){
             WWWForm param=new WWWForm();
             this._AddDefaultFields(ref param);
+            param.AddField("t","event");
+            param.AddField("ec","session");
+            param.AddField("ea","end");
             param.AddField("sc","end");
             this._MakeRequest(param);
             Debug.Log("GoogleAnalytics:送信終了");
