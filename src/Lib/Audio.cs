@@ -677,7 +677,7 @@ public sealed class Audio : MonoBehaviour
 			return;
 		}
 
-		// Every channel is marked Pause, including stopped ones, which the All search then skips
+		// Every channel whose source is playing is marked Pause, which the All search then skips
 		// until resumed.
 		if (channel == eBGMChannel.All)
 		{
@@ -685,6 +685,7 @@ public sealed class Audio : MonoBehaviour
 			{
 				// 再生中のものをポーズする
 				stAudioPlayer player = m_BGMPlayerList[i];
+				if (player.m_Source.isPlaying == false) continue;
 				player.m_State = eState.Pause;
 				player.m_Source.Pause();
 				m_BGMPlayerList[i] = player;
@@ -1016,6 +1017,7 @@ public sealed class Audio : MonoBehaviour
 			{
 				// 再生中のものをポーズする
 				stAudioPlayer player = m_SEPlayerList[i];
+				if (player.m_Source.isPlaying == false) continue;
 				player.m_State = eState.Pause;
 				player.m_Source.Pause();
 				m_SEPlayerList[i] = player;
