@@ -175,7 +175,7 @@ namespace Lib
                 if (is_tap)
                 {
                     // 左タップ
-                    if (m_Input.touchTarget == eTouchTarget.Left)
+                    if (m_Input.touchTarget == eTouchTarget.Left && (col == null || m_Input.touchTime < LONG_TOUCH_BORDER))
                     {
                         // Button to result mapping: Left gives Yes, Right gives No, Center gives
                         // Reset. On touch devices Left is one finger, Right two, Center three or
