@@ -150,6 +150,10 @@ namespace Lib
                         }
                     }
                 }
+                else
+                {
+                    this.speedRed = 0.0f;
+                }
 
                 // 緑
                 if (this.dstGreen != this.green)
@@ -176,6 +180,10 @@ namespace Lib
                             this.speedGreen = 0.0f;
                         }
                     }
+                }
+                else
+                {
+                    this.speedGreen = 0.0f;
                 }
 
                 // 青
@@ -204,6 +212,10 @@ namespace Lib
                         }
                     }
                 }
+                else
+                {
+                    this.speedBlue = 0.0f;
+                }
 
                 // アルファ
                 if (this.dstAlpha != this.alpha)
@@ -230,6 +242,10 @@ namespace Lib
                             this.speedAlpha = 0.0f;
                         }
                     }
+                }
+                else
+                {
+                    this.speedAlpha = 0.0f;
                 }
             }
         }
