@@ -101,6 +101,8 @@ namespace Lib
 					}
 				}
 			}
+			else
+				speedPosXOverride	= 0.0f;
 			if (dstPosY != posY)
 			{
 				if(speedPosY > 0.0f)
@@ -122,6 +124,8 @@ namespace Lib
 					}
 				}
 			}
+			else
+				speedPosYOverride	= 0.0f;
 			if (dstPosZ != posZ)
 			{
 				if(speedPosZ > 0.0f)
@@ -143,6 +147,8 @@ namespace Lib
 					}
 				}
 			}
+			else
+				speedPosZOverride	= 0.0f;
 
 			//---- Rot ----
 			if (dstEulerRotX != m_TmpRot.x)
@@ -172,6 +178,8 @@ namespace Lib
 					}
 				}
 			}
+			else
+				speedEulerRotXOverride	= 0.0f;
 			if (dstEulerRotY != m_TmpRot.y)
 			{
 				if(speedEulerRotY > 0.0f)
@@ -197,6 +205,8 @@ namespace Lib
 					}
 				}
 			}
+			else
+				speedEulerRotYOverride	= 0.0f;
 			if (dstEulerRotZ != m_TmpRot.z)
 			{
 				if(speedEulerRotZ > 0.0f)
@@ -222,6 +232,8 @@ namespace Lib
 					}
 				}
 			}
+			else
+				speedEulerRotZOverride	= 0.0f;
 
 			//---- Scale ----
 			if (dstScaleX != scaleX)
@@ -245,6 +257,8 @@ namespace Lib
 					}
 				}
 			}
+			else
+				speedScaleXOverride	= 0.0f;
 			if (dstScaleY != scaleY)
 			{
 				if(speedScaleY > 0.0f)
@@ -266,6 +280,8 @@ namespace Lib
 					}
 				}
 			}
+			else
+				speedScaleYOverride	= 0.0f;
 			if (dstScaleZ != scaleZ)
 			{
 				if(speedScaleZ > 0.0f)
@@ -287,6 +303,8 @@ namespace Lib
 					}
 				}
 			}
+			else
+				speedScaleZOverride	= 0.0f;
 		}
 
 		public void ForceQuit()
@@ -374,8 +392,15 @@ namespace Lib
 			if(m_ShakePower < 0.0f)
 				m_ShakePower*=-1.0f;
 
-			// The current position is the point the shake returns to and is restored on stop.
-			m_ShakeOrigin = pos;
+			// The point the shake returns to and restores on stop: a running shake keeps its origin,
+			// otherwise the current position, with moving axes taken at their targets.
+			if (!ChkFlag(FLAG_SHAKE))
+			{
+				m_ShakeOrigin = pos;
+				if (speedPosX != 0.0f) m_ShakeOrigin.x = dstPosX;
+				if (speedPosY != 0.0f) m_ShakeOrigin.y = dstPosY;
+				if (speedPosZ != 0.0f) m_ShakeOrigin.z = dstPosZ;
+			}
 			SetFlag(FLAG_SHAKE);
 		}
 
