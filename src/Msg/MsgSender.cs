@@ -444,13 +444,9 @@ namespace Msg
 			string attackerName		= ZenbeZo.ZenbeZoManager.GetName( attacker.zenbeZo );
 			string atkStartMsg		= null;
 			
-			// None and SPCherryDance share the cherry-dance text. Any unlisted attack falls back
+			// SPCherryDance has the cherry-dance text. None and any unlisted attack fall back
 			// to wording chosen by the attacker's act state.
-			if( attacker.actExAttack == ZenbeZo.eExAttack.None )
-			{
-				atkStartMsg			= attackerName + "は　華麗に舞い踊り\n周りの木々から光が集まる！";
-			}
-			else if( attacker.actExAttack == ZenbeZo.eExAttack.SPCherryDance )
+			if( attacker.actExAttack == ZenbeZo.eExAttack.SPCherryDance )
 			{
 				atkStartMsg			= attackerName + "は　華麗に舞い踊り\n周りの木々から光が集まる！";
 			}

@@ -76,6 +76,14 @@ namespace Game.Tests {
 			// The last damage (weather and the like) always takes at least 1.
 			Assert.Equal(1, BattleCalc.CalcLastDamage(a, 1).damage);
 			Assert.Equal(max - 1, a.param.hp);
+
+			// A counterattack with no special attack is told by the attacker's act.
+			rabbit.actExAttack = eExAttack.None;
+			Msg.MsgSender.GetInstance().ClearMsg();
+			Msg.MsgSender.GetInstance().SendRevengeStartMsg(rabbit);
+			object told = ((System.Collections.IList)typeof(Msg.MsgWindow).GetField("m_MsgList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Msg.MsgSender.GetInstance().window))[0];
+			string name = ZenbeZoManager.GetName(rabbit.zenbeZo);
+			Assert.Equal(rabbit.act == EnemyUnit.eAct.Prey ? name + "の　恐怖の襲撃！\n" : name + "は　必死に抵抗！\n", told.GetType().GetField("msg").GetValue(told));
 			Assert.Empty(Engine.Errors);
 		}
 
