@@ -128,6 +128,11 @@ namespace Msg
 								lineMsg	+= separateMsg;
 								separateMsg	 = string.Empty;
 							}
+							else if( separateMsg != string.Empty )
+							{
+								remainMsg.InsertRange( 0, separateMsg );
+								separateMsg	 = string.Empty;
+							}
 							break;
 						}
 
@@ -154,12 +159,11 @@ namespace Msg
 		///	文字の大きさを取得する
 		double _GetStringWidth( string target )
 		{
-			// GUILayout.Box draws with alpha 0 so the probe is not visible. This call only works
-			// while OnGUI is running.
+			// The size is measured with the Box style without adding a layout element. This call
+			// only works while OnGUI is running.
 			Color	c	= GUI.color;
 			c.a			= 0.0f;					// 見えなくする
 			GUI.color	= c;					// サイズ取得目的なので見えなくする
-			GUILayout.Box( target );			// 仮にBoxに書く
 			c.a			= 1.0f;					// 見えるようにする
 			GUI.color	= c;					// サイズ取得目的なので見えるようにする
 

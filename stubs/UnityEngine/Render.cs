@@ -171,8 +171,4 @@ namespace UnityEngine {
 		public static readonly GUISkin skin = new GUISkin();
 		public static void Label(Rect position, string text, GUIStyle style) {}
 	}
-
-	public static class GUILayout {
-		public static void Box(string text) {}
-	}
 }
