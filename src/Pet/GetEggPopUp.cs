@@ -101,10 +101,10 @@ namespace Pet
 				Lib.Audio.GetClass().PlaySE("DecideSE", Lib.Audio.eSEChannel.All,Lib.Audio.stOption.SEDefault(false));
 				int pageBack = m_Page - 1;
 				// Paging wraps around: Back on page 0 goes to the last page. With no eggs the max
-				// page is 0, so this gives -1, and the display then shows "0/0" with every row
+				// page is 0, so this stays on page 0, and the display then shows "0/0" with every row
 				// empty.
 				if(pageBack < 0)
-					pageBack = _GetMaxPage() - 1;
+					pageBack = Mathf.Max(_GetMaxPage() - 1, 0);
 				_CheckDisplay(pageBack);
 				break;
 			case eButton.Next:
