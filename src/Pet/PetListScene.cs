@@ -255,11 +255,11 @@ namespace Pet
 
 				int page = m_Page-1;
 				// Going back from the first page wraps to the last page, and going forward from
-				// the last wraps to the first. With 0 pets, _GetMaxPage is 0, so Back gives page
-				// -1.
+				// the last wraps to the first. With 0 pets, _GetMaxPage is 0, so Back stays on
+				// page 0.
 				if(page < 0)
 				{
-					page = _GetMaxPage()-1;
+					page = Mathf.Max(_GetMaxPage()-1, 0);
 				}
 
 				_CheckListDisplay(page);
