@@ -121,7 +121,8 @@ namespace Scene{
 			}
 		}
 		protected void _InitFade() {
-			m_Fade = this.gameObject.transform.FindChild( "Intermission" ).GetComponent<Draw.IntermissionEffector>();
+			Transform intermission = this.gameObject.transform.FindChild( "Intermission" );
+			m_Fade = ( intermission != null )? intermission.GetComponent<Draw.IntermissionEffector>(): null;
 
 			ChkFlag( FLAG_INIT_FADE_OK );
 		}
