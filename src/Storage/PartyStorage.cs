@@ -341,7 +341,7 @@ namespace Storage
 		{
 			//-------------------------------------------------------------
 			//* パーティは最大4人
-			for(int ii=0; ii<PartyStorage.MEMBER_MAX; ii++)
+			for(int ii=0; ii<this.m_HunterList.Count; ii++)
 			{
 				Unit.BattleParam.stAllParam allParam = this.m_HunterList[ii];
 				if(allParam.unitID == zenbeZo)
@@ -358,7 +358,7 @@ namespace Storage
 		{
 			//-------------------------------------------------------------
 			//* パーティは最大4人
-			for(int ii=0; ii<MEMBER_MAX; ii++)
+			for(int ii=0; ii<this.m_HunterList.Count; ii++)
 			{
 				if(this.m_HunterList[ii].unitID == zenbeZo)
 				{

@@ -79,6 +79,9 @@ namespace Game.Tests {
 			Assert.Equal(2, party.GetMemberNum());
 			Assert.Equal(c, party.GetMemberFromIdx(0).unitID);
 			Assert.Equal(ZenbeZoManager.GetHunterID(eHunter.TutorialA), party.GetMemberFromIdx(1).unitID);
+			// A hunter who left is no longer found in the smaller party.
+			Assert.Equal(-1, party.GetHunterIdx(b));
+			Assert.Equal(0, party.GetMember(b).unitID);
 			Assert.Empty(Engine.Errors);
 		}
 
