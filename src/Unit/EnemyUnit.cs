@@ -1547,11 +1547,14 @@ namespace Unit
 			{
 				if( IsCatched(dir) )
 				{
-					// The cast assumes every catcher is a hunter. NoticeCatched then re-sends the
+					// Only a hunter catcher is re-notified. NoticeCatched then re-sends the
 					// capture so that a unit waking up reacts to being held.
 					BattleUnit		unit = GetCatchedTarget(dir);
-					HunterUnit		ht = (HunterUnit)unit;
-					NoticeCatched( ht );				// 通知しなおす
+					if( unit != null && unit.unitType == eUnitType.Hunter )
+					{
+						HunterUnit		ht = (HunterUnit)unit;
+						NoticeCatched( ht );				// 通知しなおす
+					}
 				}
 			}
 		}
