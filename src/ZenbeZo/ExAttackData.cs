@@ -21,7 +21,7 @@ namespace ZenbeZo
 			new stExAttackData(45059,"三連撃",true,true,false),
 			new stExAttackData(45060,"咆哮の一撃",true,true,false),
 			new stExAttackData(45061,"自爆攻撃",true,true,true),
-			new stExAttackData(45062,"ふりほどき",false,true,true),
+			new stExAttackData(45062,"ふりほどき",true,true,true),
 			new stExAttackData(45063,"はりぼて攻撃",true,true,false),
 			new stExAttackData(45064,"月光の太刀",true,true,false),
 			new stExAttackData(45065,"月影の太刀",true,true,false),
