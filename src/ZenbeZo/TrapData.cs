@@ -39,7 +39,7 @@ namespace ZenbeZo
 			new stTrapData(12310, "満開の桜", false, true, false, false, false, false),
 			new stTrapData(12311, "謎の鉄塔", false, true, false, false, false, false),
 			new stTrapData(12312, "地雷", true, false, true, true, false, true),
-			new stTrapData(12312, "透明", false, false, false, true, true, true),
+			new stTrapData(12313, "透明", false, false, false, true, true, true),
 		};
 	}
 }

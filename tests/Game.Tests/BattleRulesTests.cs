@@ -114,6 +114,8 @@ namespace Game.Tests {
 			Assert.True(t.isSuccess);
 			Assert.Equal(ZenbeZoManager.GetTrapID(eTrap.BearTrap), t.trapID);
 			Assert.False(BattleCalc.CalcTrapped(rabbit, ZenbeZoManager.GetTrapID(eTrap.MoonLight)).isSuccess);
+			// Each trap's ID finds its own data.
+			Assert.Equal(TrapData.Content[(int)eTrap.Invisible].name, ZenbeZoManager.GetTrapData(ZenbeZoManager.GetTrapID(eTrap.Invisible)).name);
 
 			// Prizes: the capture material when netted, else the normal or rare material or meat.
 			Assert.Equal(ZenbeZoManager.GetMaterialID(data.capture), BattleCalc.CalcGetPrize(null, rabbit.zenbeZo, true));
