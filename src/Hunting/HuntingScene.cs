@@ -360,8 +360,7 @@ namespace Hunting
           bgMaskSprite.dstAlpha = 1.0f;
           // The fade step per update scales with the speed rate. At rate 1, alpha rises 0.02 per
           // update, so a full darken from 0 to 1 takes 50 updates.
-          float DARKEN_BG_SPEED = 0.02f * Storage.Option.GetInstance().battleSpeedRate;
-          bgMaskSprite.speedAlpha = DARKEN_BG_SPEED;
+          bgMaskSprite.speedAlpha = DARKEN_BG_SPEED * Storage.Option.GetInstance().battleSpeedRate;
           m_StAnimStep = eStartAnimStep.DarkenBG;
         }
       }
@@ -866,8 +865,7 @@ namespace Hunting
         }
         weatherRend.alpha = 0.0f;
         weatherRend.dstAlpha = 1.0f;
-        float WEATHER_SPEED = 0.02f * Storage.Option.GetInstance().battleSpeedRate;
-        weatherRend.speedAlpha = WEATHER_SPEED;
+        weatherRend.speedAlpha = WEATHER_SPEED * Storage.Option.GetInstance().battleSpeedRate;
       }
       else{
         // Switching to sunny fades out only if the stored weather was not already sunny. This
@@ -876,8 +874,7 @@ namespace Hunting
           Lib.SpriteRend weatherRend = gameObject.transform.FindChild("Weather").GetComponent<Lib.SpriteRend>();
           weatherRend.alpha = 1.0f;
           weatherRend.dstAlpha = 0.0f;
-          float WEATHER_SPEED = -0.02f * Storage.Option.GetInstance().battleSpeedRate;
-          weatherRend.speedAlpha = WEATHER_SPEED;
+          weatherRend.speedAlpha = -WEATHER_SPEED * Storage.Option.GetInstance().battleSpeedRate;
         }
       }
 

@@ -677,9 +677,9 @@ namespace Unit
 			// illusion styles outside the illusion room, where the real face was loaded.
 			if(		ChkFlag( FLAG_TRANSFORM ) )
 			{
-				int				enemyID = ZenbeZoManager.GetEnemyIdx( zenbeZo );
+				int				enemyIdx = ZenbeZoManager.GetEnemyIdx( zenbeZo );
 				SpriteRend face = m_DrawObj.transform.FindChild("Face").GetComponent<SpriteRend>();
-				face.LoadMultiple( GetEnemyFileName((eEnemy)enemyID), GetEnemySpriteName((eEnemy)enemyID) );
+				face.LoadMultiple( GetEnemyFileName((eEnemy)enemyIdx), GetEnemySpriteName((eEnemy)enemyIdx) );
 
 				// FLAG_HIDE_STATUS is cleared before _RefreshParam, so the refresh sees the unit
 				// as undisguised. FLAG_TRANSFORM is cleared last, which makes a second call a
