@@ -1259,7 +1259,7 @@ namespace Menu
 				string[] msgs = StoryTextData.TextData_BF[libIdx];
 				
 				// Dialogue uses at most 6 of the 8 lines.
-				for (int i = 0; i < 6f; i++)
+				for (int i = 0; i < 6; i++)
 				{
 					if (i >= msgs.Length)
 					{
@@ -1289,7 +1289,7 @@ namespace Menu
 				int libIdx = Library.GetLibIdx(stageID);
 				string[] msgs = StoryTextData.TextData_AF[libIdx];
 				
-				for (int i = 0; i < 6f; i++)
+				for (int i = 0; i < 6; i++)
 				{
 					if (i >= msgs.Length)
 					{

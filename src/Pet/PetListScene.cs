@@ -380,8 +380,8 @@ namespace Pet
 
 			// These eight highlights match the List children. All of them are cleared first, so at
 			// most one is ever visible.
-			SpriteRend[] selected = new SpriteRend[8];
-			for(int i=0; i<8; i++)
+			SpriteRend[] selected = new SpriteRend[PET_LIST_NUM_IN_PAGE];
+			for(int i=0; i<PET_LIST_NUM_IN_PAGE; i++)
 			{
 				string str = "List"+i;
 				selected[i] = gameObject.transform.FindChild(str).FindChild("Selected").GetComponent<SpriteRend>();

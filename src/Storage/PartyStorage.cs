@@ -457,16 +457,16 @@ namespace Storage
 				}
 			}
 			//* テイマーレベル
-			if(this.m_TamerLv > 10)
+			if(this.m_TamerLv > TAMER_SKILL_MAX)
 			{
-				this.m_TamerLv = 10;
+				this.m_TamerLv = TAMER_SKILL_MAX;
 			}
 			//* 料理スキルレベル
 			for(int ii=0; ii<8; ii++)
 			{
-				if(this.m_FoodSkillLv[ii] > 10)
+				if(this.m_FoodSkillLv[ii] > FOOD_SKILL_MAX)
 				{
-					this.m_FoodSkillLv[ii] = 10;
+					this.m_FoodSkillLv[ii] = FOOD_SKILL_MAX;
 				}
 			}
 		}

@@ -174,7 +174,7 @@ namespace Tutorial {
 					trans.dstScaleX = 0f;
 					// The negative speed shrinks the board to zero width. It is the reverse of the
 					// open animation.
-					trans.speedScaleX = -0.04f;
+					trans.speedScaleX = -POPUP_SPEED_SCALE_X;
 					
 					//閉じる音
 					Lib.Audio.GetClass().PlaySE("CloseSE", Lib.Audio.eSEChannel.All, Lib.Audio.stOption.SEDefault());

@@ -431,12 +431,12 @@ namespace Unit
             // goes 3, 1, 0 and reports the cure on the third call.
             if( isBoss == true ){
                 if( ab != eAbnormal.Charge ){
-                    this.m_Abnormal[ (int)ab ] -= (int)2;       //!< ボス、状態異常なら、減衰値2.
+                    this.m_Abnormal[ (int)ab ] -= 2;       //!< ボス、状態異常なら、減衰値2.
                 } else {
-                    this.m_Abnormal[ (int)ab ] -= (int)1;       //!< ボスだけど、あくまで減衰値は1.
+                    this.m_Abnormal[ (int)ab ] -= 1;       //!< ボスだけど、あくまで減衰値は1.
                 }
             } else {
-                this.m_Abnormal[ (int)ab ] -= (int)1;       //!< 通常。.
+                this.m_Abnormal[ (int)ab ] -= 1;       //!< 通常。.
             }
 
             //オーバーチェック.
