@@ -143,11 +143,11 @@ public class RecoveryEffect : EffectBase {
 		}
 
 		// 上に上がる
-		Trans tans = m_DrawObj.transform.FindChild("Value").GetComponent<Trans>();
+		Trans valueTrans = m_DrawObj.transform.FindChild("Value").GetComponent<Trans>();
 		SpriteRend sprt = m_DrawObj.transform.FindChild("Value").FindChild("BG").GetComponent<SpriteRend>();
 
-		tans.speedPosY = Speed(VALUE_SPEED);
-		tans.dstPosY = tans.posY + VALUE_LENGTH;
+		valueTrans.speedPosY = Speed(VALUE_SPEED);
+		valueTrans.dstPosY = valueTrans.posY + VALUE_LENGTH;
 		sprt.dstAlpha = VALUE_DST_ALPHA;
 		sprt.speedAlpha = Speed(VALUE_ALPHA_SPEED * -1f);
 		label.rend.dstAlpha = VALUE_DST_ALPHA;

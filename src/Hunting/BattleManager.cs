@@ -1765,15 +1765,15 @@ public class BattleManager
                     {
                         breakTrapID = ZenbeZo.eTrap.Tree;
                     }
-                    Unit.TrapUnit braekTarget = RouteSearcher.SearchBreakTrap(m_Scene.fieldMngr, enemy, breakTrapID);
+                    Unit.TrapUnit breakTarget = RouteSearcher.SearchBreakTrap(m_Scene.fieldMngr, enemy, breakTrapID);
 
-                    if(braekTarget != null)
+                    if(breakTarget != null)
                     {
                         List<Unit.UnitBase> trapList = m_Scene.fieldMngr.trapList;
-                        trapList.Add(braekTarget);
+                        trapList.Add(breakTarget);
 
                         // 破壊演出
-                        braekTarget.SetDamageEffect(braekTarget.zenbeZo);
+                        breakTarget.SetDamageEffect(breakTarget.zenbeZo);
                         // 破壊メッセージ
                         Msg.MsgSender.GetInstance().SendBreakTrapMsg(enemy, breakTrapID);
 

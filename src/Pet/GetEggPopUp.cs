@@ -139,24 +139,24 @@ namespace Pet
 			// page are hidden and cleared.
 			for(int i = 0;i < EGG_LIST_NUM;i++)
 			{
-				string lsitName = "List" + i.ToString();
+				string listName = "List" + i.ToString();
 				int index = offset + i;
 				// Example: with 10 eggs, page 1 has offset 8, so rows 0 and 1 show eggs 8 and 9
 				// and rows 2 to 7 are blanked.
 				if(index < eggNum)
 				{
-					Lib.SpriteRend rend = m_PopUp.transform.Find("PopUp").Find(lsitName).Find("Icon").GetComponent<Lib.SpriteRend>();
+					Lib.SpriteRend rend = m_PopUp.transform.Find("PopUp").Find(listName).Find("Icon").GetComponent<Lib.SpriteRend>();
 					rend.visible = true;
 					Storage.ItemStorage.stStack stack = Storage.ItemStorage.GetInstance().GetEgg(index);
 					ZenbeZo.stMaterialData matData = ZenbeZo.ZenbeZoManager.GetMaterialData(stack.id);
-					UI.Label nameLabel = m_PopUp.transform.Find("PopUp").Find(lsitName).Find("Name").GetComponent<UI.Label>();
+					UI.Label nameLabel = m_PopUp.transform.Find("PopUp").Find(listName).Find("Name").GetComponent<UI.Label>();
 					nameLabel.text = matData.name + " : " + stack.num.ToString() + "個";
 				}
 				else
 				{
-					Lib.SpriteRend rend = m_PopUp.transform.Find("PopUp").Find(lsitName).Find("Icon").GetComponent<Lib.SpriteRend>();
+					Lib.SpriteRend rend = m_PopUp.transform.Find("PopUp").Find(listName).Find("Icon").GetComponent<Lib.SpriteRend>();
 					rend.visible = false;
-					UI.Label nameLabel = m_PopUp.transform.Find("PopUp").Find(lsitName).Find("Name").GetComponent<UI.Label>();
+					UI.Label nameLabel = m_PopUp.transform.Find("PopUp").Find(listName).Find("Name").GetComponent<UI.Label>();
 					nameLabel.text = string.Empty;
 				}
 			}

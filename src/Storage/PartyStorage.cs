@@ -1283,12 +1283,12 @@ namespace Storage
 						//---------------------------------------------
 						//* Extacy
 						parentTagList.Add("Extacy");
-						string exstacyCandidate = parser.LoadUnit(parentTagList.ToArray());
-						if (exstacyCandidate != null)
+						string extacyCandidate = parser.LoadUnit(parentTagList.ToArray());
+						if (extacyCandidate != null)
 						{
 							//-------------------------------------
 							//* コンバート
-							param.extacy = int.Parse(exstacyCandidate);
+							param.extacy = int.Parse(extacyCandidate);
 						}
 						else
 						{
