@@ -957,10 +957,6 @@ namespace Hunting
                             {
                                 int id = FieldManager.GetSquareID(dstList[i].x, dstList[i].y);
                                 Unit.HunterUnit hunter = zocMap[id] as Unit.HunterUnit ?? _GetAroundHunter(unitMap, dstList[i]);
-                                if (hunter == null)
-                                {
-                                    continue;
-                                }
                                 if (target == null
                                     || hunter.param.hp < target.param.hp
                                     || (hunter.param.hp == target.param.hp && minCost > movRetCost[id]))
@@ -982,10 +978,6 @@ namespace Hunting
                             {
                                 int id = FieldManager.GetSquareID(dstList[i].x, dstList[i].y);
                                 Unit.HunterUnit hunter = zocMap[id] as Unit.HunterUnit ?? _GetAroundHunter(unitMap, dstList[i]);
-                                if (hunter == null)
-                                {
-                                    continue;
-                                }
                                 bool isTargetMoonLight = target != null && target.IsAbnormal(Unit.eAbnormal.MoonLight);
                                 bool isHunterMoonLight = hunter.IsAbnormal(Unit.eAbnormal.MoonLight);
                                 if (target == null
@@ -1052,7 +1044,7 @@ namespace Hunting
             }
         }
 
-        // First hunter next to pos, in up, down, left, right order, or null.
+        // First hunter next to pos, in up, down, left, right order. Every approach square has one.
         static Unit.HunterUnit _GetAroundHunter(Unit.UnitBase[] unitMap, FieldManager.stSquarePos pos)
         {
             foreach (FieldManager.stSquarePos aroundPos in _GetAroundSquares(pos))

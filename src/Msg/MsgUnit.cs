@@ -161,12 +161,6 @@ namespace Msg
 		{
 			// The size is measured with the Box style without adding a layout element. This call
 			// only works while OnGUI is running.
-			Color	c	= GUI.color;
-			c.a			= 0.0f;					// 見えなくする
-			GUI.color	= c;					// サイズ取得目的なので見えなくする
-			c.a			= 1.0f;					// 見えるようにする
-			GUI.color	= c;					// サイズ取得目的なので見えるようにする
-
 			GUIContent	content	= new GUIContent( target );				// 対象のコンテキストを作成
 			GUIStyle	style	= GUI.skin.GetStyle("Box");				// 適応されるBoxスタイル
 			// This sets the font size on the shared skin's Box style, and that change affects

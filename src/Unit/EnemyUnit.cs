@@ -1550,7 +1550,7 @@ namespace Unit
 					// Only a hunter catcher is re-notified. NoticeCatched then re-sends the
 					// capture so that a unit waking up reacts to being held.
 					BattleUnit		unit = GetCatchedTarget(dir);
-					if( unit != null && unit.unitType == eUnitType.Hunter )
+					if( unit.unitType == eUnitType.Hunter )
 					{
 						HunterUnit		ht = (HunterUnit)unit;
 						NoticeCatched( ht );				// 通知しなおす

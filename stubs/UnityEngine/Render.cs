@@ -167,7 +167,6 @@ namespace UnityEngine {
 	}
 
 	public static class GUI {
-		public static Color color = Color.white;
 		public static readonly GUISkin skin = new GUISkin();
 		public static void Label(Rect position, string text, GUIStyle style) {}
 	}
