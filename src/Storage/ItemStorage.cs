@@ -284,7 +284,8 @@ namespace Storage
 			for (int i = 0; i < m_TreasureList.Count; i++)
 			{
 				ushort zenbeZo = m_TreasureList[i];
-                if (ZenbeZo.ZenbeZoManager.IsCorrectID(zenbeZo, ZenbeZo.eType.Material))
+                if (ZenbeZo.ZenbeZoManager.IsCorrectID(zenbeZo, ZenbeZo.eType.Material) ||
+                    ZenbeZo.ZenbeZoManager.IsCorrectID(zenbeZo, ZenbeZo.eType.Item))
                 {
                     if (!_AddStackItem(zenbeZo, 1, true)) ret = false;
                 }
@@ -294,8 +295,7 @@ namespace Storage
                     if (!_AddEquipItem(zenbeZo, true)) ret = false;
                 }
 			}
-			// The treasure list is cleared in the same way. Item-type treasures accepted by
-			// SetTreasure match neither branch above and are dropped.
+			// The treasure list is cleared in the same way.
 			m_TreasureList.Clear();
             return ret;
         }
@@ -306,11 +306,11 @@ namespace Storage
             for (int i = 0; i < m_TmpItemList.Count; i++)
             {
                 stStack item = m_TmpItemList[i];
-                ZenbeZo.stMaterialData data = ZenbeZo.ZenbeZoManager.GetMaterialData(item.id);
-                // 液体なら売却
-                if (data.type == ZenbeZo.eMaterialType.Liquid)
+                // 液体なら売却 (an item from a treasure box is no material)
+                if (ZenbeZo.ZenbeZoManager.IsCorrectID(item.id, ZenbeZo.eType.Material) &&
+                    ZenbeZo.ZenbeZoManager.GetMaterialData(item.id).type == ZenbeZo.eMaterialType.Liquid)
                 {
-                    int price = GetTradeInPrice(data.price);
+                    int price = GetTradeInPrice(ZenbeZo.ZenbeZoManager.GetMaterialData(item.id).price);
                     EarnMoney(price * item.num);
                 }
                 else

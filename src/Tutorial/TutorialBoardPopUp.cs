@@ -201,10 +201,10 @@ namespace Tutorial {
 					// called from the callback to open another board.
 					this.Erase();
 
+					m_Step = eStep.None;
+
 					//コールバック
 					m_SelectedCallback(m_Type);
-
-					m_Step = eStep.None;
 				}
 				break;
 			}

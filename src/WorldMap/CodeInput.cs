@@ -21,10 +21,6 @@ namespace WorldMap
 		/// types.
 		/// </summary>
 		public const string TOP10ITEM_ANDROID_CODE	= "OnabeDaisuki";
-		/// <summary>
-		/// The iOS code has a gain message below but no branch in CheckAndPresent, so redeeming it
-		/// returns MissCode.
-		/// </summary>
 		public const string TOP10ITEM_IOS_CODE		= "OnabeBanzai";
 		public const string ARIVIA_CODE				= "Zuttomo";
 		public const string NEKOPAN_CODE			= "Nekonabe";
@@ -48,11 +44,12 @@ namespace WorldMap
 			// None means the reward was granted; every other outcome leaves storage and flags
 			// untouched.
 			eError result = eError.None;
-			if( codeStr == TOP10ITEM_ANDROID_CODE )
+			if( codeStr == TOP10ITEM_ANDROID_CODE || codeStr == TOP10ITEM_IOS_CODE )
 			{
-				// Flag 1 marks this code as redeemed; bits used are 1, 4, 8, 16, 32, 64, 128, 256,
-				// 512, 1024, 2048, 4096, 8192 and 16384, and a new code needs an unused bit.
-				if( Storage.ProcessManager.GetInstance().ChkCodeFlag( 1 ) == false )
+				// Flag 1 marks the Android code as redeemed and flag 2 the iOS one; bits used are 1,
+				// 2, 4, 8, ... 16384, and a new code needs an unused bit.
+				ulong codeFlag = ( codeStr == TOP10ITEM_ANDROID_CODE )? 1UL: 2UL;
+				if( Storage.ProcessManager.GetInstance().ChkCodeFlag( codeFlag ) == false )
 				{
 					bool addFlag = true;		
 					if( Storage.ItemStorage.GetInstance().GetRestTotalEquipNum() <= 0 )
@@ -73,13 +70,13 @@ namespace WorldMap
 					}
 					if( addFlag == true )
 					{
-						ushort codeAccestoryID = ZenbeZoManager.GetAccessoryID( eAccessory.Top10ItemAndroid );
+						ushort codeAccestoryID = ZenbeZoManager.GetAccessoryID( ( codeStr == TOP10ITEM_ANDROID_CODE )? eAccessory.Top10ItemAndroid: eAccessory.Top10ItemIOS );
 						Storage.ItemStorage.GetInstance().AddEquipItem( codeAccestoryID );
 						Storage.ItemStorage.GetInstance().AddAjinotomo( 1 );
 						Storage.ItemStorage.GetInstance().AddStackItem( potionZenbeZo, 3 );
 						// The flag is set only after all items are added, so an Overflow result
 						// leaves the code redeemable later.
-						Storage.ProcessManager.GetInstance().SetCodeFlag( 1 );// フラグをセット
+						Storage.ProcessManager.GetInstance().SetCodeFlag( codeFlag );// フラグをセット
 						// Each redemption is logged as one start/event/end sequence carrying the
 						// code string.
 						Analyze.PlayerAnalyze.GetClass().PostStart();

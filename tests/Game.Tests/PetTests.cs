@@ -85,6 +85,18 @@ namespace Game.Tests {
 		}
 
 		[Fact]
+		public void ABoardOpenedFromTheCloseOfAnotherOpensInFull() {
+			PetRoomOpen(false);
+			EnterFromWorldMap();
+			Tutorial.TutorialBoardPopUp board = Find<Tutorial.TutorialBoardPopUp>("PetMain");
+			board.callback = type => board.Generate(Tutorial.TutorialBoardPopUp.eType.PetClear);
+			for(int i = 0; i < 5; i++) Press("TutorialBoard(Clone)/PopUp/Next Button", 1, 60);
+			Engine.Frames(60);
+			Assert.Equal("1 / 4", Text("TutorialBoard(Clone)/PopUp/Page"));
+			Assert.Equal(1f, Find<Lib.Trans>("TutorialBoard(Clone)/PopUp").scaleX);
+		}
+
+		[Fact]
 		public void PensUnlockWithTicketsTakeACreatureFoodAndLetThemGo() {
 			PetRoomOpen();
 			Items.AddMatTicket(4);

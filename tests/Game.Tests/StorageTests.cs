@@ -33,6 +33,11 @@ namespace Game.Tests {
 			items.ToStorage();
 			Assert.Equal(2, items.GetStackItemNum(potion));
 			Assert.Equal(0, items.GetUseItemNum(eItem.Potion));
+			// A potion from a treasure box goes with the haul and is stocked at home.
+			Assert.True(items.SetTreasure(potion));
+			items.ToTmpStorage();
+			items.ToStorage();
+			Assert.Equal(3, items.GetStackItemNum(potion));
 
 			items.EarnMoney(ItemStorage.MONEY_MAX - 10);
 			items.EarnMoney(50);

@@ -127,8 +127,11 @@ namespace Game.Tests {
 			ItemStorage.GetInstance().AddMatTicket(-1);
 			Assert.Equal(CodeInput.eError.None, CodeInput.CheckAndPresent(CodeInput.ANDROID_RELEASE_CODE));
 			Assert.Equal(99, ItemStorage.GetInstance().GetMatTicket());
-			// The iOS code has a message but no reward: it is not a code here.
-			Assert.Equal(CodeInput.eError.MissCode, CodeInput.CheckAndPresent(CodeInput.TOP10ITEM_IOS_CODE));
+			// The two top-10 codes each give their own keepsake under their own flag.
+			Assert.Equal(CodeInput.eError.None, CodeInput.CheckAndPresent(CodeInput.TOP10ITEM_IOS_CODE));
+			Assert.True(ProcessManager.GetInstance().ChkCodeFlag(ProcessManager.CODE_IOS));
+			Assert.Equal(CodeInput.eError.None, CodeInput.CheckAndPresent(CodeInput.TOP10ITEM_ANDROID_CODE));
+			Assert.Equal(CodeInput.eError.Used, CodeInput.CheckAndPresent(CodeInput.TOP10ITEM_IOS_CODE));
 			Assert.Equal(CodeInput.eError.MissCode, CodeInput.CheckAndPresent(""));
 		}
 
