@@ -306,11 +306,13 @@ namespace Storage
             for (int i = 0; i < m_TmpItemList.Count; i++)
             {
                 stStack item = m_TmpItemList[i];
-                // 液体なら売却 (an item from a treasure box is no material)
-                if (ZenbeZo.ZenbeZoManager.IsCorrectID(item.id, ZenbeZo.eType.Material) &&
-                    ZenbeZo.ZenbeZoManager.GetMaterialData(item.id).type == ZenbeZo.eMaterialType.Liquid)
+                // An item from a treasure box is no material and has no material data.
+                bool isMaterial = ZenbeZo.ZenbeZoManager.IsCorrectID(item.id, ZenbeZo.eType.Material);
+                ZenbeZo.stMaterialData data = isMaterial ? ZenbeZo.ZenbeZoManager.GetMaterialData(item.id) : default(ZenbeZo.stMaterialData);
+                // 液体なら売却
+                if (isMaterial && data.type == ZenbeZo.eMaterialType.Liquid)
                 {
-                    int price = GetTradeInPrice(ZenbeZo.ZenbeZoManager.GetMaterialData(item.id).price);
+                    int price = GetTradeInPrice(data.price);
                     EarnMoney(price * item.num);
                 }
                 else
